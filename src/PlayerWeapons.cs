@@ -1,0 +1,124 @@
+using UnityEngine;
+using System.Collections;
+
+[System.Serializable]
+[RequireComponent(typeof(AudioSource))]
+public class PlayerWeapons : MonoBehaviour
+{
+	public GameObject guitext;
+	public GUITexture crossHairGUI;
+	public string currentGun;
+	public Transform gunEquipped;
+	public GameObject startWeapon;
+	public GameObject meleeParticle;
+	public AudioClip switchSound;
+	public int currentWeaponSelected;
+	private int weaponCarryAmount = 2;
+	private GameObject player;
+	private string animName;
+	private int currentWeapon = 0;
+	private bool allowShoot = true;
+	private bool allowShootPrivate = true;
+	private float meleeDamage = 400;
+	public UnityScript.Lang.Array weapons = new UnityScript.Lang.Array();
+	internal bool aiming = false;
+	private bool aimingIntense = false;
+	private bool gunSwitchEnable = false;
+
+	/// <summary>
+	/// At capacity the currently selected weapon is replaced, then the new one is selected as the
+	/// last entry.
+	/// </summary>
+	public void AddWeapon(GameObject weapon)
+	{
+		if(weapons.length == weaponCarryAmount)
+			RemoveWeapon();
+		var _gun = Instantiate(weapon, transform.position, transform.rotation) as GameObject;
+		_gun.transform.parent = transform;
+		_gun.GetComponent<WeaponSettings>().crosshair = crossHairGUI;
+		weapons.Add(_gun);
+		StartCoroutine(SelectWeapon(weapons.length-1));
+	}
+
+	public void RemoveWeapon()
+	{
+		// The bounds check uses currentWeapon while removal uses currentWeaponSelected, so the two
+		// indices are not interchangeable here.
+		if(currentWeapon >= 0 && currentWeapon < weapons.length)
+		{
+			Object.Destroy(weapons[currentWeaponSelected] as Object);
+			weapons.RemoveAt(currentWeaponSelected);
+		}
+	}
+
+	/// <summary>
+	/// Switch sequence: 0.1s delay, the old gun's equip clip played backwards, 0.2s, activate the
+	/// chosen weapon and play its equip forwards; shooting resumes 0.2s later and switching unlocks
+	/// 0.7s after that.
+	/// </summary>
+	public IEnumerator SelectWeapon(int index)
+	{
+		gunSwitchEnable = true;
+		allowShootPrivate = false;
+		yield return new WaitForSeconds(0.1f);
+		audio.PlayOneShot(switchSound, 0.25f);
+		
+		GameObject _gunEquipped = null;
+		if(gunEquipped && gunEquipped.GetComponent<Guns>())
+		{
+			_gunEquipped = gunEquipped.GetComponent<Guns>().weaponChild;
+			animName = gunEquipped.GetComponent<Guns>().animName;
+			// Starting at the clip's end with negative speed plays the equip animation in reverse
+			// as an unequip.
+			_gunEquipped.animation[animName + "Equip"].time = _gunEquipped.animation[animName + "Equip"].length;
+			_gunEquipped.animation[animName + "Equip"].speed = -0.5f;
+			_gunEquipped.animation.CrossFade(animName + "Equip", 0.1f);
+		}
+		
+		yield return new WaitForSeconds(0.2f);
+		// Exactly one weapon stays active; an index out of range leaves all of them inactive with
+		// gunEquipped unchanged.
+		for(var i=0; i<weapons.length; i++)
+		{
+			if(i == index)
+			{
+				currentWeaponSelected = i;
+				((GameObject)weapons[i]).gameObject.SetActive(true);
+				currentGun = ((GameObject)weapons[i]).GetComponent<WeaponSettings>().gunType.ToString();
+				gunEquipped = ((GameObject)weapons[i]).transform;
+			}
+			else
+			{
+				((GameObject)weapons[i]).gameObject.SetActive(false);
+			}
+		}
+
+		if(gunEquipped && gunEquipped.GetComponent<Guns>())
+		{
+			_gunEquipped = gunEquipped.GetComponent<Guns>().weaponChild;
+			// Clears reload state so a reload interrupted by switching away cannot block grenade
+			// throws later.
+			gunEquipped.GetComponent<Guns>().isReloading = false;
+			animName = gunEquipped.GetComponent<Guns>().animName;
+			_gunEquipped.animation[animName + "Equip"].time = 0.0f;
+			_gunEquipped.animation[animName + "Equip"].speed = 0.5f;
+			_gunEquipped.animation.CrossFade(animName + "Equip", 0.1f);
+		}
+		yield return new WaitForSeconds(0.2f);
+		allowShootPrivate = true;
+		yield return new WaitForSeconds(0.7f);
+		gunSwitchEnable = false;
+	}
+
+	public void displayDamage(float dmg, Vector3 pos)
+	{
+		// Damage text comes from the object pool and shows the value as a whole number.
+		var damageTaken = ObjectPoolManager.CreatePooled(guitext, pos, Quaternion.identity) as GameObject;
+		((TextMesh)damageTaken.gameObject.GetComponent(typeof(TextMesh))).text = UnityScript.Lang.UnityBuiltins.parseInt(dmg).ToString();
+	}
+
+	public void setEnableWeaponSwitch(bool gunSwitchEnabled)
+	{
+		gunSwitchEnable = gunSwitchEnabled;
+	}
+}

@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ShiftUV : MonoBehaviour
+{
+    public Vector2 offsetVector;
+
+    public ShiftUV()
+    {
+    }
+
+    /// <summary>
+    /// Reapplies offsetVector every frame, so changes to it show at once.
+    /// </summary>
+    public virtual void Update()
+    {
+        this.renderer.material.mainTextureOffset = this.offsetVector;
+    }
+
+}

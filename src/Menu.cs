@@ -398,9 +398,9 @@ public class Menu : MonoBehaviour
                 (player.GetComponent(typeof(MouseLook)) as MouseLook).aimAssist = aimAssist; // set aim assist on player
 
             // set normal FOV for player
-            player.GetComponent<Player>().normalFOV = normalFOV;
+            player.GetComponent<Player>().normalFOV = (int)normalFOV;
             // use FOV boundries to set running FOV
-            player.GetComponent<Player>().runFOV = normalFOV + 10;
+            player.GetComponent<Player>().runFOV = (int)normalFOV + 10;
 
 			// if the user presses the pause/escape button, exit options menu and
 			// re-enable the pause window

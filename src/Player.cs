@@ -29,8 +29,8 @@ public class Player : UnityEngine.MonoBehaviour {
     public UnityEngine.GUITexture energyGUI;
     private int teleportCharges = (int) 0;
 
-    private float hitPoints = (float) (100);
-    private float maximumHitPoints = (float) (100);
+    internal float hitPoints = (float) (100);
+    internal float maximumHitPoints = (float) (100);
     private float playerEnergy = (float) (25);
     private float maxPlayerEnergy = (float) (25);
     private float energyRegenerateSpeed = (float) (4);
@@ -48,7 +48,7 @@ public class Player : UnityEngine.MonoBehaviour {
 
     public bool moveable = true;
     private bool Jumped;
-    private bool Sprinting;
+    internal bool Sprinting;
     private bool Crouching;
     private bool dieing;
     private float startingShakeDistance = (float) 0.05;
@@ -76,10 +76,10 @@ public class Player : UnityEngine.MonoBehaviour {
     public int antiBunnyHopFactor = (int) 1;
     public UnityEngine.AudioClip fallDamage;
     private UnityEngine.Vector3 moveDirection = new UnityEngine.Vector3((float) 0, (float) 0, (float) 0);
-    private bool grounded;
+    internal bool grounded;
     private UnityEngine.CharacterController controller;
     private UnityEngine.Transform myTransform;
-    private float speed;
+    internal float speed;
     public bool canMove = true;
     private UnityEngine.RaycastHit hit = new UnityEngine.RaycastHit();
     private float fallStartLevel;
@@ -421,7 +421,7 @@ public class Player : UnityEngine.MonoBehaviour {
                 ((GrayscaleEffect) UnityEngine.Camera.main.GetComponent<GrayscaleEffect>()).enabled = false;
                 this.PlayerWeapons.SetActive(true);
                 ((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).enabled = true;
-                ((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).SelectWeapon(0);
+                StartCoroutine(((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).SelectWeapon(0));
                 // Refills only the equipped gun by copying maxAmmo into ammo on its Guns
                 // component, through runtime property access.
                 Boo.Lang.Runtime.RuntimeServices.SetProperty(UnityScript.Lang.UnityRuntimeServices.Invoke(((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).gunEquipped, "GetComponent", new object[]{

@@ -22,8 +22,35 @@ public class PlayerWeapons : MonoBehaviour
 	private float meleeDamage = 400;
 	public UnityScript.Lang.Array weapons = new UnityScript.Lang.Array();
 	internal bool aiming = false;
-	private bool aimingIntense = false;
+	internal bool aimingIntense = false;
 	private bool gunSwitchEnable = false;
+
+	public void Start()
+	{
+		AddWeapon(startWeapon);
+	}
+
+	/// <summary>
+	/// Reads the weapon bindings while time runs, shooting is allowed and no switch is under way:
+	/// Shoot fires the equipped gun (held for automatic guns, pressed for semi-automatic ones), Melee
+	/// melees and Switch Weapon selects the next carried weapon.
+	/// </summary>
+	public void Update()
+	{
+		if(!gunEquipped || !gunEquipped.GetComponent<Guns>())
+			return;
+		Guns gun = gunEquipped.GetComponent<Guns>();
+		aiming = gunEquipped.GetComponent<WeaponSettings>().aiming;
+		if(Time.timeScale <= 0 || !allowShoot || !allowShootPrivate || gunSwitchEnable)
+			return;
+		gunTypes gunType = gunEquipped.GetComponent<WeaponSettings>().gunType;
+		if((gunType == gunTypes.automatic && cInput.GetKey("Shoot")) || (gunType == gunTypes.semiAutomatic && cInput.GetKeyDown("Shoot")))
+			gun.Fire();
+		if(cInput.GetKeyDown("Melee"))
+			gun.Melee();
+		if(cInput.GetKeyDown("Switch Weapon") && weapons.length > 1)
+			StartCoroutine(SelectWeapon((currentWeaponSelected + 1) % weapons.length));
+	}
 
 	/// <summary>
 	/// At capacity the currently selected weapon is replaced, then the new one is selected as the

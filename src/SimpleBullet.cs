@@ -18,6 +18,17 @@ public partial class SimpleBullet : MonoBehaviour
 	private bool reset;
 	private Vector3 startUpScale;
 	
+	public virtual void Awake()
+	{
+		startUpScale = transform.localScale;
+	}
+
+	// Puts back the scale the bullet was created with, so a reused bullet starts short again.
+	public virtual void Reset()
+	{
+		transform.localScale = startUpScale;
+	}
+
 	public virtual void OnEnable()
 	{
 		tr = transform;	

@@ -148,6 +148,7 @@ namespace UnityEngine
         static void Awake(Component c)
         {
             c.awakened = true;
+            if (c is AudioSource a && a.playOnAwake && a.enabled) a.Play();
             if (!(c is MonoBehaviour b)) return;
             Call(b, "Awake");
             MethodInfo main = Find(b.GetType(), "Main");

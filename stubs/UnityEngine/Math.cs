@@ -109,7 +109,7 @@ namespace UnityEngine
         public override string ToString() { return eulerAngles.ToString(); }
 
         static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
-        Quaternion Normalized()
+        internal Quaternion Normalized()
         {
             float m = (float)Math.Sqrt(Dot(this, this));
             return m < 1e-9f ? identity : new Quaternion(x / m, y / m, z / m, w / m);

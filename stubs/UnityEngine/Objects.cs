@@ -225,7 +225,9 @@ namespace UnityEngine
         [NonSerialized] internal Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
-        public Quaternion localRotation = Quaternion.identity;
+        Quaternion rotationValue = Quaternion.identity;
+        /// <summary>Normalised on assignment, as Unity keeps transforms' rotations.</summary>
+        public Quaternion localRotation { get { return rotationValue; } set { rotationValue = value.Normalized(); } }
         public Vector3 localScale = Vector3.one;
 
         public Transform parent

@@ -12,6 +12,7 @@ namespace UnityEngine
         public string kind, text;
         public Rect rect;
         public object value;
+        public Color color;
         public override string ToString()
         {
             return kind + " \"" + text + "\" at " + rect + (value != null ? " = " + value : "");
@@ -53,7 +54,7 @@ namespace UnityEngine
         static Rect Screen(Rect r) { return new Rect(r.x + origin.x, r.y + origin.y, r.width, r.height); }
         static GUIControl Record(string kind, Rect r, string text, object value = null)
         {
-            var c = new GUIControl { kind = kind, rect = Screen(r), text = text ?? "", value = value };
+            var c = new GUIControl { kind = kind, rect = Screen(r), text = text ?? "", value = value, color = color };
             pass.Add(c);
             return c;
         }

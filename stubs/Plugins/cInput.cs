@@ -43,7 +43,7 @@ public static class cInput
     {
         string[] a;
         if (!axes.TryGetValue(axis, out a)) return 0;
-        return Mathf.Clamp(Action(a[1]) - Action(a[0]), -1, 1);
+        return Action(a[1]) - Action(a[0]);
     }
 
     public static bool ShowMenu() { return menuShown; }

@@ -22,7 +22,16 @@ public abstract class GameTest
     }
 
     protected static void Load(string scene) { Assert.True(Host.LoadScene(scene)); Host.Seconds(1); }
-    protected static void Map(float difficulty = 2) { PlayerPrefs.SetFloat("CurrentDifficulty", difficulty); Load("Jungle"); }
+    /// <summary>A survival map with the player at its first spawn point, facing the enemy spawns
+    /// (the camera keeps the game's starting pitch of 10 degrees down).</summary>
+    protected static void Map(float difficulty = 2)
+    {
+        PlayerPrefs.SetFloat("CurrentDifficulty", difficulty);
+        Load("Jungle");
+        Player.transform.position = new Vector3(0, 1, 0);
+        Set(Player.GetComponent<MouseLook>(), "rotationX", 0f);
+        Host.Seconds(0.2f);
+    }
     protected static T Get<T>(string name) where T : Component { return GameObject.Find(name).GetComponent<T>(); }
     protected static object Field(object o, string name) { return UnityRuntimeServices.GetProperty(o, name); }
     protected static void Set(object o, string name, object value) { RuntimeServices.SetProperty(o, name, value); }

@@ -113,10 +113,6 @@ public class PlayerTests : GameTest
         Weapons.aiming = false;
         Host.Frame();
         Assert.Equal(look.sensitivityXMax, look.sensitivityX, 3);
-        Player.transform.rotation = Quaternion.identity;
-        Camera.main.transform.localRotation = Quaternion.identity;
-        Set(Camera.main.GetComponent<MouseLook>(), "rotationY", 0f);
-        Set(look, "rotationX", 0f);
         Slicer(8);
         Host.Frame();
         Assert.Equal(look.sensitivityXMax / 3, look.sensitivityX, 3);

@@ -324,7 +324,7 @@ public static class Scenes
         e.tag = "Enemy";
         e.layer = 12;
         CapsuleCollider body = e.AddComponent<CapsuleCollider>();
-        body.center = new Vector3(0, 1, 0);
+        body.center = new Vector3(0, 0.95f, 0);
         e.AddComponent<NavMeshAgent>();
         Clips(e, clips.Length > 0 ? clips : new[] { "Walk", "Walk2", "Run", "Idle", "Attack", "Take Damage", "Take Damage2" });
         e.AddComponent<AIAnimation>().animationWalk = "Walk";

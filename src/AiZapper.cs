@@ -581,8 +581,9 @@ public class AiZapper : MonoBehaviour {
 					canSeeRange = canSeeRangeMax;
 					return true;
 				}
-			//since we are more then 4 meters away from collider we fail spotlight so we don't recheck
-			} else if (hit.transform == Target) { //this hack causes the kick not to work
+			}
+			//a player close by who was not spotted above can melee the enemy from hiding
+			if (hit.transform == Target) {
 				//at a more reasonable distance see if we fail to see them if we make a kick sound (or combat sound) through the wall
 				if (targetDistance <= 4 && Time.timeScale > 0 && Input.GetButton("Melee") && alerted == false) Die("PlayerStealth"); //if melee kill hidden player
 			}

@@ -30,34 +30,51 @@ namespace UnityEngine
         public float length;
         public float weight;
         public bool enabled;
+        internal double startedAt;
     }
 
+    /// <summary>Records which clips play: a clip plays until it ends (wrap mode Once) or another clip
+    /// of its layer starts; the current clip is the playing one on the highest layer.</summary>
     public class Animation : Behaviour
     {
         public WrapMode wrapMode;
         public AnimationClip[] clips = new AnimationClip[0];
         [NonSerialized] Dictionary<string, AnimationState> states;
-        /// <summary>The clip that played last; the stand-in does not blend.</summary>
-        public string current { get; private set; }
 
         public void AddClip(AnimationClip clip, string newName)
         {
             clips = clips.Where(c => c.name != newName).Append(new AnimationClip(newName, clip.length)).ToArray();
             states = null;
         }
+        Dictionary<string, AnimationState> States
+        {
+            get { return states ?? (states = clips.ToDictionary(c => c.name, c => new AnimationState { name = c.name, length = c.length })); }
+        }
         public AnimationState this[string name]
+        {
+            get { return name != null && States.TryGetValue(name, out AnimationState s) ? s : null; }
+        }
+        public bool IsPlaying(string name)
+        {
+            AnimationState s = this[name];
+            if (s == null || !s.enabled) return false;
+            WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
+            return mode != WrapMode.Once || (Time.timeAsDouble - s.startedAt) * Math.Abs(s.speed) < s.length;
+        }
+        public string current
         {
             get
             {
-                if (states == null) states = clips.ToDictionary(c => c.name, c => new AnimationState { name = c.name, length = c.length });
-                return name != null && states.TryGetValue(name, out AnimationState s) ? s : null;
+                return States.Values.Where(s => IsPlaying(s.name)).OrderByDescending(s => s.layer).ThenByDescending(s => s.startedAt).FirstOrDefault()?.name;
             }
         }
         public bool Play(string name)
         {
             AnimationState s = this[name];
             if (s == null) return false;
-            s.enabled = true; s.weight = 1; current = name;
+            if (IsPlaying(name) && (s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode) != WrapMode.Once) return true;
+            foreach (AnimationState other in States.Values) if (other.layer == s.layer) other.enabled = false;
+            s.enabled = true; s.weight = 1; s.startedAt = Time.timeAsDouble;
             return true;
         }
         public void CrossFade(string name) { Play(name); }
@@ -67,7 +84,6 @@ namespace UnityEngine
             Play(name);
             return this[name];
         }
-        public bool IsPlaying(string name) { return current == name; }
     }
 
     public sealed class AudioClip : Object

@@ -15,7 +15,7 @@ public abstract class GameTest
     protected GameTest()
     {
         Host.Reset();
-        Host.Log = log; System.IO.File.AppendAllText("/tmp/testlog.txt", "---- " + GetType().Name + "\n"); Host.Log = System.IO.TextWriter.Synchronized(new TeeWriter(log));
+        Host.Log = log;
         PlayerPrefs.DeleteAll();
         QualitySettings.qualityLevel = 3;
         Scenes.Register();
@@ -56,4 +56,3 @@ public abstract class GameTest
     }
     protected static GameObject Slicer(float z, float x = 0) { return Enemy(Spawner.enemyToSpawn[0], z, x); }
 }
-class TeeWriter : System.IO.StringWriter { readonly System.IO.StringWriter inner; public TeeWriter(System.IO.StringWriter i) { inner = i; } public override void WriteLine(string s) { inner.WriteLine(s); System.IO.File.AppendAllText("/tmp/testlog.txt", s + "\n"); } }

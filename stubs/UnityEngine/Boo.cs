@@ -31,6 +31,7 @@ namespace Boo.Lang.Runtime
         }
         internal static object Get(object target, string name)
         {
+            if (name == "length" && target is System.Array array) return array.Length;
             MemberInfo m = Member(target.GetType(), name);
             return m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
         }

@@ -20,6 +20,8 @@ public class EnemyTests : GameTest
         Assert.Equal(25, Player.GetComponent<InventorySystem>().playerCredits);
         Assert.Equal(10, Player.GetComponent<AchievementStats>().Experiance);
         Assert.Equal(1, Player.GetComponent<AchievementStats>().kills);
+        Assert.Equal(1, Achievements.totalKills);
+        Assert.Equal(1, PlayerPrefs.GetFloat("TotalKills"));
         Assert.True(Played("SlicerDie"));
         Host.Frame();
         Assert.NotNull(GameObject.Find("SlicerCorpse(Clone)"));

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -179,7 +180,13 @@ public class PlayerTests : GameTest
     {
         Map();
         PlayerScript.allowRespawn = true;
-        Gun.ammo = 0;
+        Host.Seconds(1);
+        Transform first = Weapons.gunEquipped;
+        Weapons.AddWeapon(Weapons.startWeapon);
+        Host.Seconds(1.5f);
+        Assert.Equal(1, Weapons.currentWeaponSelected);
+        Guns carried = Gun;
+        carried.ammo = 0;
         GameObject.FindWithTag("playerWeapons").GetComponent<PlayerSpecials>().grenades = 0;
         PlayerScript.ApplyDamage(101);
         Host.Frame();
@@ -187,12 +194,13 @@ public class PlayerTests : GameTest
         Host.Seconds(4.5f);
         Assert.Equal(100, PlayerScript.hitPoints);
         Assert.Equal(1, PlayerPrefs.GetFloat("Livalink"));
-        Assert.Equal(Gun.maxAmmo, Gun.ammo);
+        Assert.Equal(carried.maxAmmo, carried.ammo);
         Assert.Equal(2, Weapons.GetComponent<PlayerSpecials>().grenades);
         Assert.False(Camera.main.GetComponent<GrayscaleEffect>().enabled);
         Host.Seconds(1);
-        Assert.True(Weapons.gunEquipped.gameObject.activeInHierarchy, "the first weapon is selected again");
         Assert.Equal(0, Weapons.currentWeaponSelected);
+        Assert.Same(first, Weapons.gunEquipped);
+        Assert.True(first.gameObject.activeInHierarchy, "the first weapon is selected again");
     }
 
     [Fact]
@@ -208,5 +216,29 @@ public class PlayerTests : GameTest
         Assert.Equal(12, PlayerPrefs.GetInt("0Kills"));
         Assert.Equal(3, PlayerPrefs.GetInt("0Difficulty"));
         Assert.Equal(1, PlayerPrefs.GetInt("0Waves"));
+        Host.Seconds(1);
+        Click("HIGHSCORE");
+        Host.Frame();
+        Assert.NotNull(Drawn("420"));
+        Assert.NotNull(Drawn("Medium"));
+    }
+
+    [Fact]
+    public void GameOverKeepsTheHighScoresInOrderAndDropsTheLowest()
+    {
+        for (int i = 0; i < 10; i++)
+        {
+            PlayerPrefs.SetString(i + "HScoreName", "");
+            PlayerPrefs.SetInt(i + "Waves", 10 - i);
+            PlayerPrefs.SetInt(i + "HScore", 1000 - i * 100);
+        }
+        Map();
+        Player.GetComponent<AchievementStats>().Experiance = 450;
+        Get<GameManager>("_GameManager").GameOver();
+        Host.Frame();
+        int[] scores = Enumerable.Range(0, 10).Select(i => PlayerPrefs.GetInt(i + "HScore")).ToArray();
+        Assert.Equal(new[] { 1000, 900, 800, 700, 600, 500, 450, 400, 300, 200 }, scores);
+        Assert.Equal(1, PlayerPrefs.GetInt("6Waves"));
+        Assert.Equal(4, PlayerPrefs.GetInt("7Waves"));
     }
 }

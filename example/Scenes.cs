@@ -181,6 +181,7 @@ public static class Scenes
         menu.musicSource = new[] { Source(Obj("Music"), Clip("BattleMusic", 180), true).gameObject };
         menu.realtimeLights = Obj("RealtimeLights");
         menu.realtimeLights.AddComponent<Light>();
+        Obj("InGameMenu").AddComponent<InGameMenu>().Skin = skin;
         GameObject achievements = Obj("_AchievementManager");
         Source(achievements);
         achievements.AddComponent<AchievementManagerScript>().TrophySound = Clip("Trophy");

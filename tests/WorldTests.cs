@@ -148,7 +148,7 @@ public class WorldTests : GameTest
     public void KeyboardMenuWrapsAroundAndReturnPicksAnEntry()
     {
         Map();
-        InGameMenu menu = new GameObject("InGameMenu").AddComponent<InGameMenu>();
+        InGameMenu menu = Get<InGameMenu>("InGameMenu");
         Assert.Equal(4, menu.menuSelection(menu.menuOptions, 0, "up"));
         Assert.Equal(0, menu.menuSelection(menu.menuOptions, 4, "down"));
         Assert.Equal(3, menu.menuSelection(menu.menuOptions, 2, "down"));

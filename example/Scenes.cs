@@ -167,7 +167,7 @@ public static class Scenes
         specials.Skin = skin;
         specials.player = player;
         specials.throwSound = Clip("Throw");
-        specials.grenadeSpawn = Obj("GrenadeSpawn", weapons.transform, 0.3f, 0, 0.5f).transform;
+        specials.grenadeSpawn = Obj("GrenadeSpawn", cam.transform, 0.3f, 0, 0.5f).transform;
         GameObject grenade = Prefab("Grenade");
         grenade.AddComponent<SphereCollider>().radius = 0.1f;
         specials.grenade = specials.standardGrenade = grenade.AddComponent<Rigidbody>();

@@ -143,6 +143,7 @@ public class WeaponTests : GameTest
         Map();
         Host.Seconds(1);
         Transform first = Weapons.gunEquipped;
+        Assert.Same(first, first.GetComponent<Guns>().weaponChild.transform.parent);
         Weapons.AddWeapon(Weapons.startWeapon);
         Host.Seconds(1.5f);
         Assert.Equal(1, Weapons.currentWeaponSelected);

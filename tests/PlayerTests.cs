@@ -129,7 +129,7 @@ public class PlayerTests : GameTest
         {
             Host.Frame();
             float y = Camera.main.transform.localPosition.y;
-            low = Mathf.Min(low, y); high = Mathf.Max(high, y);
+            low = System.Math.Min(low, y); high = System.Math.Max(high, y);
         }
         Assert.True(high - low > 0.05f, "bob " + (high - low));
         Input.Release(KeyCode.W);

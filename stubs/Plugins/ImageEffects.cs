@@ -7,8 +7,8 @@ public class Fisheye : MonoBehaviour
     public float strengthX = 0.05f;
     public float strengthY = 0.05f;
 }
-public class GrayscaleEffect : MonoBehaviour { public float rampOffset; }
-public class BlurEffect : MonoBehaviour { public int iterations = 3; }
+public class GrayscaleEffect : MonoBehaviour { }
+public class BlurEffect : MonoBehaviour { }
 public class CameraMBlurScript : MonoBehaviour { }
-public class Vignetting : MonoBehaviour { public float intensity = 0.375f; }
+public class Vignetting : MonoBehaviour { }
 public class glareFxCheapSM20 : MonoBehaviour { }

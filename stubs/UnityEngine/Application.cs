@@ -83,15 +83,11 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Set(key, value); }
         public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+        public static int GetInt(string key) { return Values.TryGetValue(key, out object v) && v is int i ? i : 0; }
+        public static float GetFloat(string key) { return Values.TryGetValue(key, out object v) && v is float f ? f : 0; }
+        public static string GetString(string key) { return Values.TryGetValue(key, out object v) && v is string s ? s : ""; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll() { Values.Clear(); File.Delete(FileName); }
-        public static void Save() { }
     }
 
     public static class Screen
@@ -121,7 +117,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> pendingDown = new HashSet<KeyCode>(), pendingUp = new HashSet<KeyCode>(), pendingPress = new HashSet<KeyCode>(), releaseNext = new HashSet<KeyCode>();
         static Vector2 mouseDelta, pendingMouse;
         internal static readonly Dictionary<string, KeyCode> buttons = new Dictionary<string, KeyCode>();
@@ -140,12 +136,8 @@ namespace UnityEngine
         public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetButton(string buttonName) { return buttons.TryGetValue(buttonName, out KeyCode k) && GetKey(k); }
-        public static bool GetButtonDown(string buttonName) { return buttons.TryGetValue(buttonName, out KeyCode k) && GetKeyDown(k); }
         /// <summary>"Mouse X" and "Mouse Y" give this frame's mouse movement at the Input Manager's sensitivity 0.1.</summary>
         public static float GetAxis(string axisName)
         {
@@ -162,8 +154,8 @@ namespace UnityEngine
 
         internal static void BeginFrame()
         {
-            down.Clear(); up.Clear();
-            foreach (KeyCode k in releaseNext.Concat(pendingUp)) { held.Remove(k); up.Add(k); }
+            down.Clear();
+            foreach (KeyCode k in releaseNext.Concat(pendingUp)) held.Remove(k);
             releaseNext.Clear(); pendingUp.Clear();
             foreach (KeyCode k in pendingDown) { if (held.Add(k)) down.Add(k); }
             foreach (KeyCode k in pendingPress) { held.Add(k); down.Add(k); releaseNext.Add(k); }
@@ -172,7 +164,7 @@ namespace UnityEngine
         }
         internal static void Reset()
         {
-            foreach (var s in new[] { held, down, up, pendingDown, pendingUp, pendingPress, releaseNext }) s.Clear();
+            foreach (var s in new[] { held, down, pendingDown, pendingUp, pendingPress, releaseNext }) s.Clear();
             mouseDelta = pendingMouse = Vector2.zero;
         }
     }

@@ -70,13 +70,11 @@ namespace UnityEngine
         public static void Label(Rect position, string text, GUIStyle style) { Record("Label", position, text); }
         public static void Label(Rect position, Texture image) { Record("Label", position, Name(image)); }
         public static void Box(Rect position, string text) { Record("Box", position, text); }
-        public static void Box(Rect position, string text, GUIStyle style) { Record("Box", position, text); }
         public static void DrawTexture(Rect position, Texture image) { Record("Texture", position, Name(image)); }
 
         public static bool Button(Rect position, string text) { return Clicked(Record("Button", position, text)); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, text); }
         public static bool Button(Rect position, Texture image) { return Clicked(Record("Button", position, Name(image))); }
-        public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, image); }
 
         public static bool Toggle(Rect position, bool value, string text)
         {

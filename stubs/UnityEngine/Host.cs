@@ -316,7 +316,6 @@ namespace UnityEngine
             Step(co);
             return co;
         }
-        internal static void StopCoroutines(MonoBehaviour owner) { coroutines.RemoveAll(c => c.owner == (object)owner); }
         static void Step(Coroutine co)
         {
             bool more;
@@ -346,15 +345,13 @@ namespace UnityEngine
             }
         }
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate) { invokes.Add((owner, method, Time.timeAsDouble + time, rate)); }
-        internal static void CancelInvokes(MonoBehaviour owner) { invokes.RemoveAll(i => i.owner == (object)owner); }
         static void RunInvokes()
         {
             for (int i = 0; i < invokes.Count; i++)
             {
                 var inv = invokes[i];
                 if (inv.owner.destroyed || !inv.owner.gameObject.activeInHierarchy || inv.next > Time.timeAsDouble + 1e-7) continue;
-                if (inv.rate < 0) invokes.RemoveAt(i--);
-                else invokes[i] = (inv.owner, inv.method, Math.Max(inv.next + inv.rate, Time.timeAsDouble - 1), inv.rate);
+                invokes[i] = (inv.owner, inv.method, inv.next + inv.rate, inv.rate);
                 Call(inv.owner, inv.method);
             }
         }

@@ -28,7 +28,6 @@ namespace UnityEngine
         public float speed = 1;
         public float time;
         public float length;
-        public float weight;
         public bool enabled;
         internal double startedAt;
     }
@@ -74,7 +73,7 @@ namespace UnityEngine
             if (s == null) return false;
             if (IsPlaying(name) && (s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode) != WrapMode.Once) return true;
             foreach (AnimationState other in States.Values) if (other.layer == s.layer) other.enabled = false;
-            s.enabled = true; s.weight = 1; s.startedAt = Time.timeAsDouble;
+            s.enabled = true; s.startedAt = Time.timeAsDouble;
             return true;
         }
         public void CrossFade(string name) { Play(name); }
@@ -89,11 +88,9 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; private set; }
-        public int samples { get; private set; }
-        public int frequency { get; private set; }
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
         {
-            return new AudioClip { name = name, samples = lengthSamples, frequency = frequency, length = (float)lengthSamples / frequency };
+            return new AudioClip { name = name, length = (float)lengthSamples / frequency };
         }
     }
 
@@ -136,7 +133,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView = 60;
-        public float depth;
         public static Camera main
         {
             get { return Host.Live<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); }
@@ -153,19 +149,16 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity = 1;
-        public float range = 10;
-        public Color color = Color.white;
     }
 
     public class Material : Object
     {
         public Color color = Color.white;
         public Vector2 mainTextureOffset;
-        public Texture mainTexture;
         public Material(string contents) { name = contents; }
         public Material(Material source)
         {
-            name = source.name; color = source.color; mainTextureOffset = source.mainTextureOffset; mainTexture = source.mainTexture;
+            name = source.name; color = source.color; mainTextureOffset = source.mainTextureOffset;
         }
         public void SetTextureOffset(string propertyName, Vector2 offset) { if (propertyName == "_MainTex") mainTextureOffset = offset; }
         public void SetColor(string propertyName, Color color) { if (propertyName == "_Color" || propertyName == "_TintColor") this.color = color; }
@@ -205,13 +198,11 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public class ParticleEmitter : Component
     {
         public bool emit = true;
-        public bool enabled = true;
     }
 
     public class Texture : Object
@@ -235,16 +226,14 @@ namespace UnityEngine
         public bool isPlaying { get { return playing && Time.timeAsDouble - startedAt < duration; } }
     }
 
-    public class GUIElement : Behaviour { }
-
-    public class GUITexture : GUIElement
+    public class GUITexture : Behaviour
     {
         public Texture texture;
         public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
         public Rect pixelInset;
     }
 
-    public class GUIText : GUIElement
+    public class GUIText : Behaviour
     {
         public string text = "";
         public int fontSize;
@@ -262,7 +251,6 @@ namespace UnityEngine
     public class GUIStyle
     {
         public string name = "";
-        public GUIStyle() { }
         public GUIStyle(string styleName) { name = styleName; }
         public static implicit operator GUIStyle(string str) { return new GUIStyle(str); }
     }
@@ -281,7 +269,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Host.Log.WriteLine(message); }
-        public static void LogError(object message) { Host.Log.WriteLine("error: " + message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 

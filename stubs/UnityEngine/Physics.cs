@@ -22,7 +22,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public Rigidbody attachedRigidbody
         {
             get
@@ -119,7 +118,6 @@ namespace UnityEngine
     {
         public Collider collider;
         public Vector3 point, normal, moveDirection;
-        public float moveLength;
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
@@ -129,10 +127,9 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
         public float height = 2;
-        public float stepOffset = 0.3f;
+        const float stepOffset = 0.3f;
         public Vector3 velocity { get; private set; }
         public bool isGrounded { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
         internal override Vector3 LocalCenter { get { return center; } }
         internal override Vector3 LocalSize { get { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); } }
 
@@ -149,7 +146,7 @@ namespace UnityEngine
                 Vector3 e = Extents, c = Center + new Vector3(motion.x, 0, motion.z);
                 foreach (Collider col in Physics.All())
                 {
-                    if (col == this || col.isTrigger || Physics.Ignores(gameObject.layer, col.gameObject.layer)) continue;
+                    if (col == this || Physics.Ignores(gameObject.layer, col.gameObject.layer)) continue;
                     Vector3 cc = col.Center, ce = col.Extents;
                     float top = cc.y + ce.y;
                     if (Math.Abs(c.x - cc.x) > e.x + ce.x || Math.Abs(c.z - cc.z) > e.z + ce.z) continue;
@@ -165,13 +162,12 @@ namespace UnityEngine
             float dt = Time.deltaTime;
             velocity = dt > 0 ? (target - start) / dt : Vector3.zero;
             isGrounded = (flags & CollisionFlags.Below) != 0;
-            collisionFlags = flags;
             if (ground != null)
             {
                 var hit = new ControllerColliderHit
                 {
                     collider = ground, point = new Vector3(target.x, Center.y - Extents.y, target.z), normal = Vector3.up,
-                    moveDirection = motion.normalized, moveLength = motion.magnitude
+                    moveDirection = motion.normalized
                 };
                 gameObject.SendMessage("OnControllerColliderHit", hit, SendMessageOptions.DontRequireReceiver);
             }
@@ -179,33 +175,16 @@ namespace UnityEngine
         }
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
-
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
         public float mass = 1;
-        public float drag;
         public bool useGravity = true;
-        public bool isKinematic;
         public bool freezeRotation;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 
-        public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+        /// <summary>A force over one physics step, as ForceMode.Force.</summary>
+        public void AddForce(Vector3 force) { velocity += force * Time.fixedDeltaTime / mass; }
         public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            if (isKinematic) return;
-            float dt = Time.fixedDeltaTime;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * dt / mass; break;
-                case ForceMode.Acceleration: velocity += force * dt; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
         public void AddForceAtPosition(Vector3 force, Vector3 position) { AddForce(force); }
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier)
         {
@@ -214,13 +193,11 @@ namespace UnityEngine
             if (dist > explosionRadius) return;
             float k = explosionRadius > 0 ? 1 - dist / explosionRadius : 1;
             Vector3 dir = (d.normalized + Vector3.up * upwardsModifier / Math.Max(explosionRadius, 1)).normalized;
-            AddForce(dir * explosionForce * k, ForceMode.Force);
+            AddForce(dir * explosionForce * k);
         }
         internal void Step(float dt)
         {
-            if (isKinematic) return;
             if (useGravity) velocity += Physics.gravity * dt;
-            velocity *= Math.Max(0, 1 - drag * dt);
             transform.position += velocity * dt;
         }
     }
@@ -253,10 +230,6 @@ namespace UnityEngine
         {
             return Raycast(origin, direction, out hitInfo, distance, DefaultRaycastLayers);
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float distance)
-        {
-            return Raycast(origin, direction, out RaycastHit hit, distance, DefaultRaycastLayers);
-        }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
         {
             hitInfo = default(RaycastHit);
@@ -265,7 +238,7 @@ namespace UnityEngine
             bool found = false;
             foreach (Collider c in All())
             {
-                if (c.isTrigger || (layerMask & (1 << c.gameObject.layer)) == 0 || c.Contains(origin)) continue;
+                if ((layerMask & (1 << c.gameObject.layer)) == 0 || c.Contains(origin)) continue;
                 if (c.Ray(origin, d, out float dist, out Vector3 normal) && dist <= distance && (!found || dist < hitInfo.distance))
                 {
                     found = true;
@@ -285,7 +258,6 @@ namespace UnityEngine
         public float speed = 3.5f;
         public float stoppingDistance;
         public bool updateRotation = true;
-        public float angularSpeed = 120;
         Vector3 target;
         bool hasPath, stopped;
         public bool pathPending { get { return false; } }
@@ -295,10 +267,7 @@ namespace UnityEngine
             get { return hasPath ? target : transform.position; }
             set { target = value; hasPath = true; stopped = false; }
         }
-        public bool SetDestination(Vector3 target) { destination = target; return true; }
-        public float remainingDistance { get { return hasPath ? Flat(target - transform.position).magnitude : 0; } }
         public void Stop() { stopped = true; }
-        public void Resume() { stopped = false; }
         static Vector3 Flat(Vector3 v) { return new Vector3(v.x, 0, v.z); }
 
         internal void Step(float dt)

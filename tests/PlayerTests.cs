@@ -72,9 +72,19 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void MovingPlatformsCarryThePlayer()
+    public void SteepSlopesSlideAndMovingPlatformsCarry()
     {
         Map();
+        GameObject mound = new GameObject("Mound");
+        mound.AddComponent<SphereCollider>().radius = 2;
+        mound.transform.position = new Vector3(-20, -1, 0);
+        Player.transform.position = new Vector3(-18.8f, 2, 0);
+        Host.Seconds(0.1f);
+        Assert.True(Player.transform.position.x > -18.7f, "slid off at " + Player.transform.position);
+        Player.transform.position = new Vector3(-20, 2.05f, 0);
+        Host.Seconds(0.3f);
+        Assert.Equal(-20, Player.transform.position.x, 2);
+
         GameObject platform = new GameObject("Platform");
         platform.AddComponent<BoxCollider>().size = new Vector3(4, 1, 4);
         platform.transform.position = new Vector3(20, 0.5f, 0);

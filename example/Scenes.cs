@@ -54,12 +54,12 @@ public static class Scenes
         t.pixelInset = new Rect(x, y, w, h);
         return t;
     }
-    static T Emitter<T>(string name) where T : Component
+    static GameObject Emitter(string name)
     {
         GameObject go = Prefab(name);
         go.AddComponent<ParticleEmitter>();
         Source(go);
-        return go.GetComponent<T>();
+        return go;
     }
 
     // ---- scenes ----
@@ -160,7 +160,7 @@ public static class Scenes
         pw.crossHairGUI = Gui("Crosshair", -32, -32);
         pw.guitext = Prefab("DamageText");
         pw.guitext.AddComponent<TextMesh>();
-        pw.meleeParticle = Emitter<Transform>("MeleeHit").gameObject;
+        pw.meleeParticle = Emitter("MeleeHit");
         pw.switchSound = Clip("Switch");
         pw.startWeapon = Gun();
         PlayerSpecials specials = weapons.AddComponent<PlayerSpecials>();
@@ -301,10 +301,10 @@ public static class Scenes
         LineRend line = laser.AddComponent<LineRend>();
         line.c1 = Color.white; line.c2 = new Color(1, 1, 1, 0.5f);
         g.bulletLaserRenderer1 = laser;
-        g.SparkEmitter = Emitter<Transform>("Sparks").gameObject;
-        g.DirtEmitter = Emitter<Transform>("Dirt").gameObject;
-        g.SnowEmitter = Emitter<Transform>("Snow").gameObject;
-        g.BloodEmitter = Emitter<Transform>("Blood").gameObject;
+        g.SparkEmitter = Emitter("Sparks");
+        g.DirtEmitter = Emitter("Dirt");
+        g.SnowEmitter = Emitter("Snow");
+        g.BloodEmitter = Emitter("Blood");
         g.soundShoot = Clip("RifleShot", 0.2f);
         g.soundReload = Clip("RifleReload", 1.5f);
         g.meleeSound = Clip("MeleeHit");
@@ -388,8 +388,8 @@ public static class Scenes
         ai.shootPos = Obj("ShootPos", ai.turret, 0, 0, 1).transform;
         ai.projectile = Prefab("TankShell");
         ai.projectile.AddComponent<SimpleBullet>().speed = 40;
-        ai.SparkEmitter = Emitter<Transform>("TankSparks").gameObject;
-        ai.BloodEmitter = Emitter<Transform>("PlayerBlood").gameObject;
+        ai.SparkEmitter = Emitter("TankSparks");
+        ai.BloodEmitter = Emitter("PlayerBlood");
         ai.bloodSplatter = Prefab("OilSplat");
         ai.damageShieldParticle = e.transform.Find("Shield").gameObject;
         ai.deadReplacement = Corpse("TankWreck").transform;
@@ -406,7 +406,7 @@ public static class Scenes
         ai.shootPos = Obj("ShootPos", e.transform, 0.3f, 1.2f, 0.5f).transform;
         ai.projectile = Prefab("ZapBolt");
         ai.projectile.AddComponent<SimpleBullet>().speed = 70;
-        ai.bulletEmitter = Emitter<Transform>("ZapImpact").gameObject;
+        ai.bulletEmitter = Emitter("ZapImpact");
         ai.damageShieldParticle = e.transform.Find("Shield").gameObject;
         ai.deadReplacement = Corpse("ZapperCorpse").transform;
         ai.attackSound = Clip("Zap"); ai.dieSound = Clip("ZapperDie");
@@ -422,7 +422,7 @@ public static class Scenes
         ai.shootPos = Obj("ShootPos", e.transform, 0.3f, 1.2f, 0.5f).transform;
         ai.projectile = Prefab("ZapBolt");
         ai.projectile.AddComponent<SimpleBullet>().speed = 70;
-        ai.bulletEmitter = Emitter<Transform>("ZapImpact").gameObject;
+        ai.bulletEmitter = Emitter("ZapImpact");
         ai.damageShieldParticle = e.transform.Find("Shield").gameObject;
         ai.deadReplacement = Corpse("ZapperAttackCorpse");
         ai.attackSound = Clip("Zap"); ai.dieSound = Clip("ZapperDie");

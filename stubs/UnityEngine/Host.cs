@@ -17,7 +17,6 @@ namespace UnityEngine
         static readonly List<(MonoBehaviour owner, string method, double next, float rate)> invokes = new List<(MonoBehaviour, string, double, float)>();
         static readonly List<(Object target, double due)> destroys = new List<(Object, double)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-        static long nextOrder;
         static int building;
         static string pendingLevel;
         static double fixedTime;
@@ -98,7 +97,7 @@ namespace UnityEngine
             foreach (NavMeshAgent a in Live<NavMeshAgent>()) if (a.enabled) a.Step(Time.deltaTime);
             foreach (MonoBehaviour b in Running()) Call(b, "LateUpdate");
             foreach (Renderer r in Live<Renderer>())
-                if (r.enabled && r.gameObject.activeInHierarchy)
+                if (r.enabled)
                     foreach (MonoBehaviour b in r.gameObject.GetComponents(typeof(MonoBehaviour))) Call(b, "OnWillRenderObject");
             GUI.BeginPass();
             foreach (MonoBehaviour b in Running())
@@ -110,7 +109,7 @@ namespace UnityEngine
         }
 
         // ---- objects and lifecycle ----
-        internal static long Register(GameObject g) { objects.Add(g); return nextOrder++; }
+        internal static void Register(GameObject g) { objects.Add(g); }
         internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.InScene).ToList(); }
         internal static IEnumerable<T> Live<T>() where T : Component
         {

@@ -53,12 +53,12 @@ namespace UnityEngine
         {
             get { return name != null && States.TryGetValue(name, out AnimationState s) ? s : null; }
         }
+        bool Loops(AnimationState s) { return (s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode) != WrapMode.Once; }
         public bool IsPlaying(string name)
         {
             AnimationState s = this[name];
             if (s == null || !s.enabled) return false;
-            WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-            return mode != WrapMode.Once || (Time.timeAsDouble - s.startedAt) * Math.Abs(s.speed) < s.length;
+            return Loops(s) || (Time.timeAsDouble - s.startedAt) * Math.Abs(s.speed) < s.length;
         }
         public string current
         {
@@ -71,7 +71,7 @@ namespace UnityEngine
         {
             AnimationState s = this[name];
             if (s == null) return false;
-            if (IsPlaying(name) && (s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode) != WrapMode.Once) return true;
+            if (IsPlaying(name) && Loops(s)) return true;
             foreach (AnimationState other in States.Values) if (other.layer == s.layer) other.enabled = false;
             s.enabled = true; s.startedAt = Time.timeAsDouble;
             return true;

@@ -55,7 +55,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeFlag = true, keepOnLoad, isPrefab;
-        internal readonly long order;
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; private set; }
@@ -66,7 +65,7 @@ namespace UnityEngine
             this.name = name;
             transform = new Transform();
             Attach(transform);
-            order = Host.Register(this);
+            Host.Register(this);
         }
 
         public GameObject gameObject { get { return this; } }

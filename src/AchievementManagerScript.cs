@@ -300,7 +300,7 @@ public class AchievementManagerScript : MonoBehaviour {
 	public void Reloads(){
 		reloadCount++;
 		switch (reloadCount) {
-			case 15:
+			case 10:
 				unlockIcon("Reload10");
 				audio.PlayOneShot(TrophySound);
 				inventory.playerCredits = inventory.playerCredits + 200;

@@ -310,7 +310,7 @@ public class AiZapper : MonoBehaviour {
 		}
 		
 		//check to see if we property hit anything
-		if (Physics.Raycast(shootPos.position,direction, out hit,35.0f,1<<12)) { //12 see through
+		if (Physics.Raycast(shootPos.position,direction, out hit,35.0f,~(1<<12))) { //12 see through
 			// Compute the rotation the bullet hole will have matching the hit surface normal.
 			Vector3 contact=hit.point;
 			// This rotation is also used for the muzzle effect below. On a miss it stays the
@@ -350,6 +350,7 @@ public class AiZapper : MonoBehaviour {
 			lastHit = (int)Time.time;
 		
 			alerted = true; //aggro
+			lastSawTime = (int)Time.time;
 			hitPoints = (int)(hitPoints - damage); //apply damage
 			
 			// hitPoints has already been reduced, and hitPoints/3 is integer division. For
@@ -410,6 +411,7 @@ public class AiZapper : MonoBehaviour {
 		//if we are alive
 		if (hitPoints > 0) {
 			alerted = true; //aggro
+			lastSawTime = (int)Time.time;
 			hitPoints = (int)(hitPoints - damage); //apply damage
 			
 			if (hitPoints <= 0) Die("Other");
@@ -651,5 +653,6 @@ public class AiZapper : MonoBehaviour {
 		
 		//aggro
 		alerted = true;
+		lastSawTime = (int)Time.time;
 	}
 }

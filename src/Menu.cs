@@ -527,6 +527,10 @@ public class Menu : MonoBehaviour
         if (PlayerPrefs.HasKey("normalFOV"))
             normalFOV = PlayerPrefs.GetInt("normalFOV");
 
+        // load aim assist setting from disk
+        if (PlayerPrefs.HasKey("aimAssist"))
+            aimAssist = PlayerPrefs.GetFloat("aimAssist") == 1;
+
         // load sound volume settings from disk
         if (PlayerPrefs.HasKey("MasterVolume"))
             SoundFxVolume = PlayerPrefs.GetFloat("MasterVolume");

@@ -440,6 +440,8 @@ public class Player : UnityEngine.MonoBehaviour {
                 hitPoints = maximumHitPoints;
                 playerEnergy = maxPlayerEnergy;
                 moveable = true;
+                dead = false;
+                canMove = true;
                 dieing = false;
             }
             else gameManager.GetComponent<GameManager>().GameOver();

@@ -126,11 +126,14 @@ public class EnemyTests : GameTest
         zapper.transform.position = new Vector3(0, 0, 2.5f);
         Host.Seconds(1);
         Assert.True(Played("Zap"));
+        Assert.True(PlayerScript.hitPoints < 100, "a zap hurts the player");
 
         GameObject other = Enemy(Spawner.enemyWave8, 40, 20);
+        Set(other.GetComponent<AiZapper>(), "lastSawTime", -100);
         other.SendMessage("Alert");
         Host.Seconds(6);
         Assert.True((bool)Field(other.GetComponent<AiZapper>(), "alerted"));
+        Assert.Equal(AiZapper.aiState.Seek, other.GetComponent<AiZapper>().state);
     }
 
     [Fact]

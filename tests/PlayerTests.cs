@@ -211,6 +211,10 @@ public class PlayerTests : GameTest
         Assert.Equal(0, Weapons.currentWeaponSelected);
         Assert.Same(first, Weapons.gunEquipped);
         Assert.True(first.gameObject.activeInHierarchy, "the first weapon is selected again");
+        Vector3 spawned = Player.transform.position;
+        Input.Hold(KeyCode.W);
+        Host.Seconds(0.5f);
+        Assert.True(Vector3.Distance(spawned, Player.transform.position) > 1, "the respawned player walks");
     }
 
     [Fact]

@@ -45,7 +45,7 @@ public class WorldTests : GameTest
     {
         Map();
         AchievementStats stats = Player.GetComponent<AchievementStats>();
-        for (int i = 0; i < 15; i++) stats.addScore("Reloads");
+        for (int i = 0; i < 10; i++) stats.addScore("Reloads");
         for (int i = 0; i < 10; i++) stats.addScore("Melees");
         for (int i = 0; i < 10; i++) stats.addScore("Headshots");
         Assert.Equal(500, Player.GetComponent<InventorySystem>().playerCredits);
@@ -124,13 +124,14 @@ public class WorldTests : GameTest
     [Fact]
     public void PauseSettingsAreAppliedAndSavedOnBack()
     {
+        PlayerPrefs.SetFloat("aimAssist", 1);
         Map();
         Press(KeyCode.Escape);
         Click("Settings");
         Host.Frame();
         bool blur = (bool)Drawn("MotionBlur").value;
         Click("MotionBlur");
-        Click("Aim Assist");
+        Assert.True((bool)Drawn("Aim Assist").value);
         GUIControl fov = GUI.LastPass.Last(c => c.kind == "Scrollbar");
         ConsolePlayer.Click((fov.rect.x + fov.rect.width - 1) + " " + (fov.rect.y + 5));
         Assert.Equal(105, Camera.main.fieldOfView, 0);
@@ -141,6 +142,7 @@ public class WorldTests : GameTest
         Assert.Equal(blur ? 0 : 1, PlayerPrefs.GetFloat("toggleMotionBlur"));
         Assert.Equal(!blur, Camera.main.GetComponent<CameraMBlurScript>().enabled);
         Assert.Equal(1, PlayerPrefs.GetFloat("aimAssist"));
+        Assert.True(Camera.main.GetComponent<MouseLook>().aimAssist);
         Assert.True(PlayerPrefs.HasKey("SensitivityX"));
     }
 

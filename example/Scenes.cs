@@ -126,6 +126,7 @@ public static class Scenes
         player.AddComponent<CharacterController>();
         player.AddComponent<PlayerAttributes>().sprinting = true;
         Player p = player.AddComponent<Player>();
+        p.allowRespawn = Application.loadedLevelName == "Jungle";
         p.spawnPoints = new[] { Obj("SpawnPoint1", null, 0, 1, 0).transform, Obj("SpawnPoint2", null, 2, 1, -2).transform };
         p.walkSoundsDirt = new[] { Clip("StepDirt1", 0.3f), Clip("StepDirt2", 0.3f) };
         p.walkSoundsConcrete = new[] { Clip("StepConcrete1", 0.3f), Clip("StepConcrete2", 0.3f) };
@@ -171,6 +172,9 @@ public static class Scenes
         GameObject grenade = Prefab("Grenade");
         grenade.AddComponent<SphereCollider>().radius = 0.1f;
         specials.grenade = specials.standardGrenade = grenade.AddComponent<Rigidbody>();
+        Transform blast = Explosion();
+        blast.GetComponent<Explosion>().grenadeExplosion = true;
+        grenade.AddComponent<Grenade>().explosion = blast;
         weapons.AddComponent<FadeInOut>().fadeTexture = Tex("ElectricOverlay");
 
         // managers
@@ -268,24 +272,34 @@ public static class Scenes
         EasterEgg_NordaVan nordavan = egg.AddComponent<EasterEgg_NordaVan>();
         nordavan.nordavan = Obj("NordaVan", egg.transform, 0, 0, -20);
         nordavan.explosion = Explosion().gameObject;
+        GameObject sniper = Gun("Sniper", gunTypes.semiAutomatic);
+        sniper.GetComponent<WeaponSettings>().sniperScope = true;
+        sniper.GetComponent<WeaponSettings>().zoomDistance = 20;
+        sniper.GetComponent<Guns>().damage = 150;
+        foreach (var (weapon, x) in new[] { (sniper, -6f), (Gun(), 6f) })
+        {
+            WeaponPickup pickup = Obj(weapon.name + "Pickup", null, x, 0, -6).AddComponent<WeaponPickup>();
+            pickup.Skin = skin;
+            pickup.weapon = weapon;
+        }
     }
 
     // ---- prefabs ----
-    static GameObject Gun()
+    static GameObject Gun(string name = "Rifle", gunTypes type = gunTypes.automatic)
     {
-        GameObject gun = Prefab("Rifle");
+        GameObject gun = Prefab(name);
         gun.layer = 9;
         Source(gun);
         WeaponSettings ws = gun.AddComponent<WeaponSettings>();
-        ws.gunType = gunTypes.automatic;
+        ws.gunType = type;
         ws.GunInnacuracyHip = 0.02f; ws.GunInnacuracyAim = 0.005f;
         ws.crosshairTexture = Tex("Crosshair", 64, 64);
         ws.crosshairEnemyColour = Color.red;
         Guns g = gun.AddComponent<Guns>();
         g.Skin = skin;
-        g.animName = "Rifle_";
-        g.weaponChild = Obj("RifleModel", gun.transform);
-        Clips(g.weaponChild, "Rifle_Shoot", "Rifle_Melee", "Rifle_Reload", "Rifle_Equip", "Rifle_Walk", "Rifle_Sprint", "Rifle_Idle", "ThrowGrenade");
+        g.animName = name + "_";
+        g.weaponChild = Obj(name + "Model", gun.transform);
+        Clips(g.weaponChild, new[] { "Shoot", "Melee", "Reload", "Equip", "Walk", "Sprint", "Idle" }.Select(c => name + "_" + c).Append("ThrowGrenade").ToArray());
         g.BulletSpawn = Obj("BulletSpawn", gun.transform, 0, 0, 0.8f).transform;
         GameObject flash = Obj("MuzzleFlash", gun.transform, 0, 0, 0.9f);
         g.muzzleFlash = flash.AddComponent<MeshRenderer>();
@@ -305,7 +319,7 @@ public static class Scenes
         g.DirtEmitter = Emitter("Dirt");
         g.SnowEmitter = Emitter("Snow");
         g.BloodEmitter = Emitter("Blood");
-        g.soundShoot = Clip("RifleShot", 0.2f);
+        g.soundShoot = Clip(name + "Shot", 0.2f);
         g.soundReload = Clip("RifleReload", 1.5f);
         g.meleeSound = Clip("MeleeHit");
         g.meleeMissSound = Clip("MeleeMiss");

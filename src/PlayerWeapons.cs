@@ -31,9 +31,9 @@ public class PlayerWeapons : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Reads the weapon bindings while time runs, shooting is allowed and no switch is under way:
-	/// Shoot fires the equipped gun (held for automatic guns, pressed for semi-automatic ones), Melee
-	/// melees and Switch Weapon selects the next carried weapon.
+	/// Reads the weapon bindings while time runs and shooting is allowed: Shoot fires the equipped
+	/// gun (held for automatic guns, pressed for semi-automatic ones), Melee melees and, when no
+	/// switch is under way, Switch Weapon selects the next carried weapon.
 	/// </summary>
 	public void Update()
 	{
@@ -41,14 +41,14 @@ public class PlayerWeapons : MonoBehaviour
 			return;
 		Guns gun = gunEquipped.GetComponent<Guns>();
 		aiming = gunEquipped.GetComponent<WeaponSettings>().aiming;
-		if(Time.timeScale <= 0 || !allowShoot || !allowShootPrivate || gunSwitchEnable)
+		if(Time.timeScale <= 0 || !allowShoot || !allowShootPrivate)
 			return;
 		gunTypes gunType = gunEquipped.GetComponent<WeaponSettings>().gunType;
 		if((gunType == gunTypes.automatic && cInput.GetKey("Shoot")) || (gunType == gunTypes.semiAutomatic && cInput.GetKeyDown("Shoot")))
 			gun.Fire();
 		if(cInput.GetKeyDown("Melee"))
 			gun.Melee();
-		if(cInput.GetKeyDown("Switch Weapon") && weapons.length > 1)
+		if(cInput.GetKeyDown("Switch Weapon") && weapons.length > 1 && !gunSwitchEnable)
 			StartCoroutine(SelectWeapon((currentWeaponSelected + 1) % weapons.length));
 	}
 

@@ -21,7 +21,8 @@ public class UpgradeMachine : MonoBehaviour
 
 	public virtual void Update()
 	{
-		if (IsNear() && cInput.GetKeyDown("Interact"))
+		// Opens only while time runs, so not over the pause menu; an open window still closes.
+		if (IsNear() && cInput.GetKeyDown("Interact") && (doWindow || Time.timeScale > 0))
 			doWindow = !doWindow;
 	}
 

@@ -22,12 +22,12 @@ public abstract class GameTest
     }
 
     protected static void Load(string scene) { Assert.True(Host.LoadScene(scene)); Host.Seconds(1); }
-    /// <summary>A survival map with the player at its first spawn point, facing the enemy spawns
+    /// <summary>A survival map (Jungle respawns the player) with the player at its first spawn point, facing the enemy spawns
     /// (the camera keeps the game's starting pitch of 10 degrees down).</summary>
-    protected static void Map(float difficulty = 2)
+    protected static void Map(float difficulty = 2, string map = "Jungle")
     {
         PlayerPrefs.SetFloat("CurrentDifficulty", difficulty);
-        Load("Jungle");
+        Load(map);
         Player.transform.position = new Vector3(0, 1, 0);
         Set(Player.GetComponent<MouseLook>(), "rotationX", 0f);
         Host.Seconds(0.2f);
@@ -55,4 +55,11 @@ public abstract class GameTest
         return e;
     }
     protected static GameObject Slicer(float z, float x = 0) { return Enemy(Spawner.enemyToSpawn[0], z, x); }
+    /// <summary>Steps beside a weapon pickup of the map and takes it with E.</summary>
+    protected static void PickUp(string weapon)
+    {
+        Player.transform.position = GameObject.Find(weapon + "Pickup").transform.position + new Vector3(0, 1, 1);
+        Press(KeyCode.E);
+        Host.Seconds(1.5f);
+    }
 }

@@ -189,11 +189,9 @@ public class PlayerTests : GameTest
     public void DeathWithRespawnRefillsAndAwardsLivalink()
     {
         Map();
-        PlayerScript.allowRespawn = true;
         Host.Seconds(1);
         Transform first = Weapons.gunEquipped;
-        Weapons.AddWeapon(Weapons.startWeapon);
-        Host.Seconds(1.5f);
+        PickUp("Rifle");
         Assert.Equal(1, Weapons.currentWeaponSelected);
         Guns carried = Gun;
         carried.ammo = 0;
@@ -220,7 +218,7 @@ public class PlayerTests : GameTest
     [Fact]
     public void DeathWithoutRespawnWritesTheHighScoreAndReturnsToTheMenu()
     {
-        Map(3);
+        Map(3, "Survival_SpaceStation");
         Player.GetComponent<AchievementStats>().Experiance = 420;
         Player.GetComponent<AchievementStats>().kills = 12;
         PlayerScript.ApplyDamage(101);

@@ -123,7 +123,24 @@ public class WeaponTests : GameTest
         Assert.Equal(70, Camera.main.fieldOfView, 0);
         Assert.False(Weapons.aiming);
 
-        ws.sniperScope = true;
+        Slicer(8);
+        Host.Seconds(0.5f);
+        Assert.Equal(Color.red, Weapons.crossHairGUI.color);
+    }
+
+    [Fact]
+    public void PickupsAddWeaponsTwoAtMostAndSwitchWeaponChangesTheEquippedOne()
+    {
+        Map();
+        Host.Seconds(1);
+        Transform first = Weapons.gunEquipped;
+        Player.transform.position = new Vector3(-6, 1, -4);
+        Host.Frame();
+        Assert.NotNull(Drawn("[E] Sniper"));
+        PickUp("Sniper");
+        Assert.Null(GameObject.Find("SniperPickup"));
+        Assert.Equal("Sniper(Clone)", Weapons.gunEquipped.name);
+        Assert.False(first.gameObject.activeSelf);
         Input.Hold(KeyCode.Mouse1);
         Host.Seconds(1);
         Assert.Equal(0.2f, Camera.main.GetComponent<Fisheye>().strengthX);
@@ -132,30 +149,17 @@ public class WeaponTests : GameTest
         Host.Seconds(1);
         Assert.Equal(0.05f, Camera.main.GetComponent<Fisheye>().strengthX);
 
-        Slicer(8);
-        Host.Seconds(0.5f);
-        Assert.Equal(Color.red, Weapons.crossHairGUI.color);
-    }
-
-    [Fact]
-    public void TwoWeaponsAtMostAndSwitchWeaponChangesTheEquippedOne()
-    {
-        Map();
-        Host.Seconds(1);
-        Transform first = Weapons.gunEquipped;
-        Assert.Same(first, first.GetComponent<Guns>().weaponChild.transform.parent);
-        Weapons.AddWeapon(Weapons.startWeapon);
-        Host.Seconds(1.5f);
-        Assert.Equal(1, Weapons.currentWeaponSelected);
-        Assert.False(first.gameObject.activeSelf);
         Press(KeyCode.Tab);
+        Input.Hold(KeyCode.Mouse0);
         Host.Seconds(0.4f);
         Assert.Equal(0.5f, first.GetComponent<Guns>().weaponChild.animation["Rifle_Equip"].speed);
-        Host.Seconds(1.1f);
+        Host.Seconds(0.2f);
+        Assert.True(Played("RifleShot"), "the first shot comes before the switch unlocks");
+        Input.Release(KeyCode.Mouse0);
+        Host.Seconds(1);
         Assert.Equal(0, Weapons.currentWeaponSelected);
         Assert.Same(first, Weapons.gunEquipped);
-        Weapons.AddWeapon(Weapons.startWeapon);
-        Host.Seconds(1.5f);
+        PickUp("Rifle");
         Assert.Equal(2, Weapons.weapons.length);
         Assert.False(first);
     }
@@ -165,8 +169,7 @@ public class WeaponTests : GameTest
     {
         Map();
         Host.Seconds(1);
-        Weapons.AddWeapon(Weapons.startWeapon);
-        Host.Seconds(1.5f);
+        PickUp("Rifle");
         Gun.ammo = 0;
         Set(Gun, "bulletsLeft", 0);
         Input.Hold(KeyCode.Mouse0);
@@ -196,21 +199,25 @@ public class WeaponTests : GameTest
     }
 
     [Fact]
-    public void ExplosionsHurtAndPushWithinTheRadiusAndShakeTheCamera()
+    public void AThrownGrenadeExplodesAndHurtsAndPushesWithinTheRadiusAndShakesTheCamera()
     {
         Map();
-        GameObject near = Slicer(10), far = Slicer(30);
-        near.GetComponent<AiSlicer>().hitPoints = 1000;
-        Host.Frame();
-        float nearHp = near.GetComponent<AiSlicer>().hitPoints;
+        Host.Seconds(1);
+        GameObject near = Slicer(5), far = Slicer(30);
+        near.GetComponent<NavMeshAgent>().enabled = false;
         GameObject crate = new GameObject("Crate");
         crate.AddComponent<BoxCollider>();
         Rigidbody body = crate.AddComponent<Rigidbody>();
         body.useGravity = false;
-        crate.transform.position = new Vector3(2, 1, 10);
-        Object.Instantiate(Spawner.enemyToSpawn[1].GetComponent<AiDasher>().deadReplacementExplosion, new Vector3(0, 1, 10), Quaternion.identity);
-        Host.Frames(3);
-        Assert.True(near.GetComponent<AiSlicer>().hitPoints < nearHp);
+        crate.transform.position = new Vector3(2, 1, 5);
+        Press(KeyCode.F);
+        Host.Seconds(3.1f);
+        Rigidbody grenade = Host.Live<Rigidbody>().Single(r => r.name == "Grenade(Clone)");
+        Assert.Equal(0.1f, grenade.transform.position.y, 2);
+        Assert.True(near);
+        Host.Seconds(0.15f);
+        Assert.False(grenade);
+        Assert.False(near, "the blast kills the slicer beside it");
         Assert.Equal(150, far.GetComponent<AiSlicer>().hitPoints);
         Assert.True(body.velocity.x > 0);
         Assert.NotEqual(0, Camera.main.transform.localPosition.x);

@@ -176,6 +176,10 @@ public class WorldTests : GameTest
         Player.transform.position = new Vector3(8, 1, 6);
         Host.Frame();
         Assert.NotNull(Drawn("[E] Upgrades"));
+        Press(KeyCode.Escape);
+        Press(KeyCode.E);
+        Assert.False(Get<UpgradeMachine>("Merchant").doWindow, "no window over the pause menu");
+        Click("Resume");
         Press(KeyCode.E);
         Host.Frame();
         Assert.Equal(0, Time.timeScale);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity 4 engine (not Unity's code): plain physics. Colliders are world-space
-// axis-aligned boxes or spheres, rigidbodies fly without collision response, a character
+// axis-aligned boxes or spheres, rigidbodies fly and rest on what they fall on, a character
 // controller lands on what is below it and a nav mesh agent walks straight on the flat.
 using System;
 using System.Collections.Generic;
@@ -195,10 +195,27 @@ namespace UnityEngine
             Vector3 dir = (d.normalized + Vector3.up * upwardsModifier / Math.Max(explosionRadius, 1)).normalized;
             AddForce(dir * explosionForce * k);
         }
+        /// <summary>Flies; falling under gravity, it comes to rest on the top of the collider below.</summary>
         internal void Step(float dt)
         {
             if (useGravity) velocity += Physics.gravity * dt;
-            transform.position += velocity * dt;
+            Vector3 move = velocity * dt;
+            Collider own = GetComponent<Collider>();
+            if (useGravity && move.y < 0)
+            {
+                Vector3 c = own ? own.Center : transform.position, e = own ? own.Extents : Vector3.zero;
+                float bottom = c.y - e.y, best = float.NegativeInfinity;
+                c += new Vector3(move.x, 0, move.z);
+                foreach (Collider col in Physics.All())
+                {
+                    if (col == own) continue;
+                    Vector3 cc = col.Center, ce = col.Extents;
+                    float top = cc.y + ce.y;
+                    if (Math.Abs(c.x - cc.x) <= e.x + ce.x && Math.Abs(c.z - cc.z) <= e.z + ce.z && top <= bottom + 0.01f && top >= bottom + move.y && top > best) best = top;
+                }
+                if (best > float.NegativeInfinity) { move.y = best - bottom; velocity = Vector3.zero; }
+            }
+            transform.position += move;
         }
     }
 

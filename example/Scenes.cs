@@ -80,6 +80,7 @@ public static class Scenes
         MenuTips tips = Obj("MenuTips").AddComponent<MenuTips>();
         tips.Skin = skin;
         tips.version = "1.0";
+        tips.scrollSpeed = 200;
         tips.tip1 = "Headshots deal extra damage.";
         tips.tip2 = "Sprinting drains energy.";
         tips.tip3 = "Buy ammo from the merchant.";
@@ -201,6 +202,8 @@ public static class Scenes
         sm.enemyWave5 = Tank();
         sm.enemyWave8 = Zapper();
         sm.enemyWave12 = ZapperAttack();
+        sm.enemyWave15 = Slicer();
+        sm.enemyWave15.GetComponent<AiSlicer>().isElectricute = sm.enemyWave15.GetComponent<AiSlicer>().isInvisible = true;
         GameObject waveText = Prefab("WaveText");
         waveText.AddComponent<GUIText>();
         sm.guitext = waveText.transform;
@@ -252,7 +255,11 @@ public static class Scenes
         GameObject broken = Obj("BrokenScreen", null, 10, 4, 0);
         broken.AddComponent<MeshRenderer>().sharedMaterial = new Material("BrokenMaterial");
         broken.AddComponent<BrokenScreen>();
-        Obj("BobbingCrate", null, -5, 2, 5).AddComponent<BobbingObject>();
+        GameObject crate = Obj("BobbingCrate", null, -5, 2, 5);
+        crate.AddComponent<BoxCollider>().size = new Vector3(3, 1, 3);
+        BobbingObject bob = crate.AddComponent<BobbingObject>();
+        bob.midpoint = 2.5f; bob.bobbingAmount = 3;
+        Obj("Mound", null, -20, -1, 0).AddComponent<SphereCollider>().radius = 2;
         GameObject rumble = Obj("Rumble");
         Source(rumble);
         rumble.AddComponent<RandomCameraShake>().sound = Clip("Rumble", 2);
@@ -272,6 +279,12 @@ public static class Scenes
         EasterEgg_NordaVan nordavan = egg.AddComponent<EasterEgg_NordaVan>();
         nordavan.nordavan = Obj("NordaVan", egg.transform, 0, 0, -20);
         nordavan.explosion = Explosion().gameObject;
+        foreach (Vector3 at in new[] { new Vector3(20, 0, 0), new Vector3(-12, 0, -12), new Vector3(12, 0, -12), new Vector3(0, 0, -16) })
+        {
+            NordaVanCard card = Obj("Card", null, at.x, at.y, at.z).AddComponent<NordaVanCard>();
+            card.Skin = skin;
+            card.easterEgg = nordavan;
+        }
         GameObject sniper = Gun("Sniper", gunTypes.semiAutomatic);
         sniper.GetComponent<WeaponSettings>().sniperScope = true;
         sniper.GetComponent<WeaponSettings>().zoomDistance = 20;

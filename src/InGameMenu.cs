@@ -38,6 +38,11 @@ public class InGameMenu : MonoBehaviour
 		}
 		return selectedItem;
 	}
+	public virtual void Update()
+	{
+		if (Input.GetKeyDown(KeyCode.UpArrow))		{selectedIndex = System.Convert.ToInt32(menuSelection(menuOptions, selectedIndex, "up"));}
+		if (Input.GetKeyDown(KeyCode.DownArrow))	{selectedIndex = System.Convert.ToInt32(menuSelection(menuOptions, selectedIndex, "down"));}
+	}
 	public virtual void OnGUI()
 	{
 		GUI.skin = Skin;

@@ -48,9 +48,7 @@ public class EnemyTests : GameTest
     public void ElectricSlicersShockAndInvisibleOnesShowWhenHit()
     {
         Map();
-        AiSlicer slicer = Slicer(6).GetComponent<AiSlicer>();
-        slicer.isElectricute = true;
-        slicer.isInvisible = true;
+        AiSlicer slicer = Enemy(Spawner.enemyWave15, 6).GetComponent<AiSlicer>();
         Host.Frames(2);
         Assert.True(slicer.electricuteParticle.emit);
         Assert.True(slicer.audio.isPlaying);

@@ -55,11 +55,11 @@ public abstract class GameTest
         return e;
     }
     protected static GameObject Slicer(float z, float x = 0) { return Enemy(Spawner.enemyToSpawn[0], z, x); }
-    /// <summary>Steps beside a weapon pickup of the map and takes it with E.</summary>
-    protected static void PickUp(string weapon)
+    /// <summary>Steps beside an object of the map and presses E (Interact).</summary>
+    protected static void Use(string name)
     {
-        Player.transform.position = GameObject.Find(weapon + "Pickup").transform.position + new Vector3(0, 1, 1);
+        Player.transform.position = GameObject.Find(name).transform.position + new Vector3(0, 1, 1);
         Press(KeyCode.E);
-        Host.Seconds(1.5f);
     }
+    protected static void PickUp(string weapon) { Use(weapon + "Pickup"); Host.Seconds(1.5f); }
 }

@@ -75,9 +75,6 @@ public class PlayerTests : GameTest
     public void SteepSlopesSlideAndMovingPlatformsCarry()
     {
         Map();
-        GameObject mound = new GameObject("Mound");
-        mound.AddComponent<SphereCollider>().radius = 2;
-        mound.transform.position = new Vector3(-20, -1, 0);
         Player.transform.position = new Vector3(-18.8f, 2, 0);
         Host.Seconds(0.1f);
         Assert.True(Player.transform.position.x > -18.7f, "slid off at " + Player.transform.position);
@@ -85,15 +82,19 @@ public class PlayerTests : GameTest
         Host.Seconds(0.3f);
         Assert.Equal(-20, Player.transform.position.x, 2);
 
-        GameObject platform = new GameObject("Platform");
-        platform.AddComponent<BoxCollider>().size = new Vector3(4, 1, 4);
-        platform.transform.position = new Vector3(20, 0.5f, 0);
-        Player.transform.position = new Vector3(20, 2.05f, 0);
-        Host.Seconds(0.5f);
-        Assert.Equal(2, Player.transform.position.y, 1);
-        platform.transform.position += new Vector3(0, 0, 1);
-        Host.Frames(2);
-        Assert.Equal(1, Player.transform.position.z, 1);
+        BobbingObject crate = Get<BobbingObject>("BobbingCrate");
+        Set(crate, "bobbingSpeed", 1f);
+        Set(crate, "timer", 4.71f);
+        Player.transform.position = new Vector3(-5, 1, 2);
+        Input.Hold(KeyCode.W);
+        Host.Seconds(0.6f);
+        Input.Release(KeyCode.W);
+        Host.Seconds(2.3f);
+        Assert.True(Player.transform.position.y > 6.5f, "carried up to " + Player.transform.position);
+        Assert.False(Played("FallDamage"));
+        Input.Hold(KeyCode.W);
+        Host.Seconds(1.5f);
+        Assert.True(Played("FallDamage"));
     }
 
     [Fact]

@@ -74,15 +74,15 @@ public class WorldTests : GameTest
     public void FourCardsRevealTheFigureWhichExplodesLater()
     {
         Map();
-        EasterEgg_NordaVan egg = Get<EasterEgg_NordaVan>("EasterEgg");
-        GameObject figure = egg.nordavan;
+        GameObject figure = Get<EasterEgg_NordaVan>("EasterEgg").nordavan;
         Assert.False(figure.activeSelf);
-        for (int i = 0; i < 3; i++) egg.RemoveCard();
+        for (int i = 0; i < 3; i++) Use("Card");
         Host.Frame();
         Assert.False(figure.activeSelf);
-        egg.RemoveCard();
+        Use("Card");
         Host.Frame();
         Assert.True(figure.activeSelf);
+        Assert.Null(GameObject.Find("Card"));
         Assert.Equal(1, PlayerPrefs.GetFloat("Backstage"));
         Host.Seconds(31);
         Assert.False(figure);
@@ -151,19 +151,19 @@ public class WorldTests : GameTest
     {
         Map();
         InGameMenu menu = Get<InGameMenu>("InGameMenu");
-        Assert.Equal(4, menu.menuSelection(menu.menuOptions, 0, "up"));
         Assert.Equal(0, menu.menuSelection(menu.menuOptions, 4, "down"));
-        Assert.Equal(3, menu.menuSelection(menu.menuOptions, 2, "down"));
         Assert.Equal(2, menu.menuSelection(menu.menuOptions, 2, "left"));
-        Set(menu, "MenuWindow", true);
-        Host.Frame();
-        Assert.NotNull(Drawn("Resume"));
-        menu.selectedIndex = 3;
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.DownArrow);
         Press(KeyCode.Return);
         Host.Frame();
-        Assert.NotNull(Drawn("Credits"));
-        Assert.Null(Drawn("Resume"));
-        menu.selectedIndex = 4;
+        Assert.NotNull(Drawn("Vignetting (Image Effect)"));
+        Click("Back");
+        Host.Frame();
+        Assert.NotNull(Drawn("About"));
+        Press(KeyCode.UpArrow);
+        Press(KeyCode.UpArrow);
+        Press(KeyCode.UpArrow);
         Press(KeyCode.Return);
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }

@@ -72,7 +72,7 @@ namespace UnityEngine
             TextWriter o = Host.Log;
             foreach (GUIControl c in GUI.LastPass) o.WriteLine(c);
             foreach (GUITexture t in Host.Live<GUITexture>().Where(t => t.enabled))
-                o.WriteLine("GUITexture " + t.name + " " + (t.texture ? t.texture.name : "") + " at " + t.pixelInset);
+                o.WriteLine("GUITexture " + t.name + " " + (t.texture ? t.texture.name : "") + " at " + t.pixelInset + " colour " + t.color);
             foreach (GUIText t in Host.Live<GUIText>().Where(t => t.enabled))
                 o.WriteLine("GUIText " + t.name + " \"" + t.text + "\" size " + t.fontSize + " alpha " + t.material.color.a.ToString("0.##"));
             foreach (TextMesh t in Host.Live<TextMesh>()) o.WriteLine("TextMesh " + t.name + " \"" + t.text + "\"");

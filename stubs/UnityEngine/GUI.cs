@@ -15,7 +15,7 @@ namespace UnityEngine
         public Color color;
         public override string ToString()
         {
-            return kind + " \"" + text + "\" at " + rect + (value != null ? " = " + value : "");
+            return kind + " \"" + text + "\" at " + rect + (value != null ? " = " + value : "") + (color != Color.white ? " colour " + color : "");
         }
     }
 

@@ -97,7 +97,9 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1;
+        float level = 1;
+        /// <summary>Kept within 0..1, as Unity does.</summary>
+        public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
         public float pitch = 1;
         public bool loop;
         public int priority = 128;
@@ -162,6 +164,7 @@ namespace UnityEngine
         }
         public void SetTextureOffset(string propertyName, Vector2 offset) { if (propertyName == "_MainTex") mainTextureOffset = offset; }
         public void SetColor(string propertyName, Color color) { if (propertyName == "_Color" || propertyName == "_TintColor") this.color = color; }
+        public override string ToString() { return name + " offset " + mainTextureOffset; }
     }
 
     public class Renderer : Component

@@ -142,16 +142,7 @@ namespace UnityEngine
             Collider ground = null;
             if (motion.y <= 0)
             {
-                float newBottom = bottom + motion.y, best = float.NegativeInfinity;
-                Vector3 e = Extents, c = Center + new Vector3(motion.x, 0, motion.z);
-                foreach (Collider col in Physics.All())
-                {
-                    if (col == this || Physics.Ignores(gameObject.layer, col.gameObject.layer)) continue;
-                    Vector3 cc = col.Center, ce = col.Extents;
-                    float top = cc.y + ce.y;
-                    if (Math.Abs(c.x - cc.x) > e.x + ce.x || Math.Abs(c.z - cc.z) > e.z + ce.z) continue;
-                    if (top <= bottom + stepOffset && top >= newBottom - 0.01f && top > best) { best = top; ground = col; }
-                }
+                ground = Physics.Ground(this, Center + new Vector3(motion.x, 0, motion.z), Extents, motion.y, stepOffset, out float best);
                 if (ground != null)
                 {
                     target.y = start.y + (best - bottom);
@@ -204,16 +195,11 @@ namespace UnityEngine
             if (useGravity && move.y < 0)
             {
                 Vector3 c = own ? own.Center : transform.position, e = own ? own.Extents : Vector3.zero;
-                float bottom = c.y - e.y, best = float.NegativeInfinity;
-                c += new Vector3(move.x, 0, move.z);
-                foreach (Collider col in Physics.All())
+                if (Physics.Ground(own, c + new Vector3(move.x, 0, move.z), e, move.y, 0.01f, out float top) != null)
                 {
-                    if (col == own) continue;
-                    Vector3 cc = col.Center, ce = col.Extents;
-                    float top = cc.y + ce.y;
-                    if (Math.Abs(c.x - cc.x) <= e.x + ce.x && Math.Abs(c.z - cc.z) <= e.z + ce.z && top <= bottom + 0.01f && top >= bottom + move.y && top > best) best = top;
+                    move.y = top - (c.y - e.y);
+                    velocity = Vector3.zero;
                 }
-                if (best > float.NegativeInfinity) { move.y = best - bottom; velocity = Vector3.zero; }
             }
             transform.position += move;
         }
@@ -228,6 +214,24 @@ namespace UnityEngine
 
         internal static IEnumerable<Collider> All() { return Host.Live<Collider>().Where(c => c.enabled); }
         internal static bool Ignores(int a, int b) { return ignored.Contains((Math.Min(a, b), Math.Max(a, b))); }
+        /// <summary>The collider with the highest top that a box (centre c, extents e) lands on when
+        /// its bottom moves down by fall: a top from just under the new bottom up to stepUp above
+        /// the old one, beside the box's own collider and layers set to ignore it.</summary>
+        internal static Collider Ground(Collider self, Vector3 c, Vector3 e, float fall, float stepUp, out float top)
+        {
+            Collider ground = null;
+            float bottom = c.y - e.y;
+            top = float.NegativeInfinity;
+            foreach (Collider col in All())
+            {
+                if (col == self || (self && Ignores(self.gameObject.layer, col.gameObject.layer))) continue;
+                Vector3 cc = col.Center, ce = col.Extents;
+                float t = cc.y + ce.y;
+                if (Math.Abs(c.x - cc.x) > e.x + ce.x || Math.Abs(c.z - cc.z) > e.z + ce.z) continue;
+                if (t <= bottom + stepUp && t >= bottom + fall - 0.01f && t > top) { top = t; ground = col; }
+            }
+            return ground;
+        }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
         {

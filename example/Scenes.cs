@@ -202,8 +202,9 @@ public static class Scenes
         sm.enemyWave5 = Tank();
         sm.enemyWave8 = Zapper();
         sm.enemyWave12 = ZapperAttack();
-        sm.enemyWave15 = Slicer();
-        sm.enemyWave15.GetComponent<AiSlicer>().isElectricute = sm.enemyWave15.GetComponent<AiSlicer>().isInvisible = true;
+        AiSlicer wave15 = (sm.enemyWave15 = Slicer()).GetComponent<AiSlicer>();
+        wave15.isElectricute = wave15.isInvisible = true;
+        wave15.rig.renderer.sharedMaterial = new Material("Cloaked");
         GameObject waveText = Prefab("WaveText");
         waveText.AddComponent<GUIText>();
         sm.guitext = waveText.transform;
@@ -388,8 +389,7 @@ public static class Scenes
         ai.electricuteParticle.emit = false;
         ai.electricuteSound = Clip("Electric", 2);
         ai.rig = Obj("Rig", e.transform);
-        ai.rig.AddComponent<MeshRenderer>().sharedMaterial = new Material("Cloaked");
-        ai.visibleMaterial = new Material("SlicerSkin");
+        ai.rig.AddComponent<MeshRenderer>().sharedMaterial = ai.visibleMaterial = new Material("SlicerSkin");
         return e;
     }
 

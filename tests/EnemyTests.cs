@@ -53,8 +53,10 @@ public class EnemyTests : GameTest
         Assert.True(slicer.electricuteParticle.emit);
         Assert.True(slicer.audio.isPlaying);
         Assert.True((bool)Field(PlayerScript, "Electrocuted"));
+        Assert.Equal("Cloaked", slicer.rig.renderer.sharedMaterial.name);
         slicer.ApplyDamage2(1);
         Assert.Equal("SlicerSkin", slicer.rig.renderer.sharedMaterial.name);
+        Assert.Equal("SlicerSkin", Slicer(20).GetComponent<AiSlicer>().rig.renderer.sharedMaterial.name);
     }
 
     [Fact]

@@ -32,7 +32,7 @@ public class AiSlicer : MonoBehaviour
  public GameObject damageShieldParticle;
  public GameObject AgroParticle;
  private Vector3 previousPosition;
- private int lastHit;
+ private float lastHit;
  private float curSpeed;
  private float randomScale;
  public bool isElectricute;
@@ -136,8 +136,7 @@ public class AiSlicer : MonoBehaviour
 			}
 	}
 	
-	// lastHit is whole seconds, so this check, with its 0.45 s threshold, slows the enemy for
-	// roughly 0.45 to 1.45 s after a hit.
+	// The enemy is slowed for 0.45 s after a hit.
 	if(Time.time - lastHit > 0.45f){
 		(GetComponent (typeof(NavMeshAgent)) as NavMeshAgent).speed = Speed;
 	}else{
@@ -168,7 +167,7 @@ public class AiSlicer : MonoBehaviour
 	// Being hit makes the enemy permanently fast, which also turns on the aggro effect.
 	Speed = 6;
 
-	lastHit = (int)Time.time;
+	lastHit = Time.time;
 
 	// A hidden enemy becomes visible on any damage, whether from the player or from other sources
 	// through ApplyDamage2.

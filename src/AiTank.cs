@@ -36,7 +36,7 @@ public class AiTank : MonoBehaviour
 	private bool attackReady = true;
 	private bool headshotted;
 	private Vector3 previousPosition;
-	private int lastHit;
+	private float lastHit;
 	private float curSpeed;
 	private float randomScale;
 	private Vector3 randomMovement;
@@ -83,7 +83,8 @@ public class AiTank : MonoBehaviour
 		{
 			((NavMeshAgent)GetComponent(typeof(NavMeshAgent))).Stop();
 		}
-		RotateTowardsYOnly(Target.transform.position);
+		if (Target)
+			RotateTowardsYOnly(Target.transform.position);
 	}
 	public IEnumerator Charge()
 	{
@@ -158,8 +159,8 @@ public class AiTank : MonoBehaviour
 	}
 	public IEnumerator Attack()
 	{
-		Vector3 direction = UnityEngine.Vector3.Slerp(shootPos.TransformDirection(UnityEngine.Vector3.forward), UnityEngine.Random.onUnitSphere, inacuracy);
 		shootPos.LookAt(Target.transform.position);
+		Vector3 direction = UnityEngine.Vector3.Slerp(shootPos.TransformDirection(UnityEngine.Vector3.forward), UnityEngine.Random.onUnitSphere, inacuracy);
 		RaycastHit hit = default(RaycastHit);
 		GameObject bullet = (GameObject)Instantiate(projectile, shootPos.position, shootPos.rotation) as GameObject;
 		if (Physics.Raycast(shootPos.position, direction, out hit, (float)50))
@@ -196,12 +197,11 @@ public class AiTank : MonoBehaviour
 		// once.
 		if (!(hitPoints > 0))
 			return;
-		// Time.time is cut to whole seconds, so the 0.25, 1, 2 and 5 second windows below count
-		// from the start of the second the hit landed in.
-		lastHit = (((int)Time.time));
+		// The 0.25, 1, 2 and 5 second windows count from the moment the hit landed.
+		lastHit = Time.time;
 		if ((UnityEngine.Object)damageShieldParticle && damageShieldParticle.activeSelf == false)
 			damageShieldParticle.SetActive(true);
-		randomMovement = UnityEngine.Random.insideUnitSphere * 10;
+		randomMovement = UnityEngine.Random.insideUnitSphere * 10 + transform.position;
 		((NavMeshAgent)GetComponent(typeof(NavMeshAgent))).destination = randomMovement;
 		hitPoints = hitPoints - damage;
 		// This compares against hit points after subtraction. From 150, a 40 damage hit leaves
@@ -315,7 +315,7 @@ public class AiTank : MonoBehaviour
 	public void RotateTowardsYOnly(Vector3 targetPos)
 	{
 		// Flattening the height keeps the turret level, turning it only around Y.
-		targetPos.y = transform.position.y;
+		targetPos.y = turret.position.y;
 		turret.LookAt(targetPos);
 	}
 	public void RotateTowardsYOnly1(Vector3 targetPos1)

@@ -79,6 +79,7 @@ public class AiZapper : MonoBehaviour {
 	public float wanderPauseMax = 6.0f; //variable to hold that maximum to wait while wandering
 	private Vector3 randomMovement; //hold random movement position
 	private Vector3 previousPosition; //see if we are moving
+	private bool pausing; //a break at a destination is under way
 	private int lastDodge = 2;
 	//hold other enemies
 	public GameObject[] alertPartners;
@@ -131,9 +132,9 @@ public class AiZapper : MonoBehaviour {
 	public virtual void StateLogic () {
 		//update players moving speed for the animations
 		Vector3 currentVelocity = transform.position - previousPosition;
-		// This gives units per second from the distance moved since the last tick. It is sent to
-		// the animation component as a playback speed.
-		float currentSpeed = currentVelocity.magnitude / Time.deltaTime;
+		// This gives units per second from the distance moved since the last tick, 0.05 s ago. It
+		// is sent to the animation component as a playback speed.
+		float currentSpeed = currentVelocity.magnitude / 0.05f;
 		previousPosition = transform.position;
 		
 		//check distance
@@ -194,10 +195,8 @@ public class AiZapper : MonoBehaviour {
 		//regenerate health
 		if (Time.time - lastHit > 5 && hitPoints < maximumHitPoints) {
 			damageShieldParticle.SetActive(true);
-			// Each call adds (maximumHitPoints/3)*Time.deltaTime, truncated to an int. For
-			// example, 1000/3 = 333 with integer division, times 0.02 = 6.66, which adds 6 hit
-			// points. Full health from near zero therefore takes roughly three seconds of frame
-			// time per tick count.
+			// Each 0.05 s tick adds a third of maximumHitPoints per second, rounded up to whole hit
+			// points, so full health from near zero takes about three seconds.
 			RegenerateHealth();
 		}
 		else damageShieldParticle.SetActive(false);
@@ -205,9 +204,9 @@ public class AiZapper : MonoBehaviour {
 	
 	//set which states need to be called and how often
 	public virtual IEnumerator StateMachine () {
-		// Patrol and RandomMovement are started as new coroutines every frame without waiting,
-		// while Attack is waited on, so only one shot is fired at a time and the next frame's
-		// state is read after the attack delay.
+		// Patrol and RandomMovement are started as new coroutines every frame without waiting (a
+		// break at a destination is taken by one of them only), while Attack is waited on, so only
+		// one shot is fired at a time and the next frame's state is read after the attack delay.
 		while(true) {
 			
 			switch(state) { //what state am I choosing to go to
@@ -238,7 +237,10 @@ public class AiZapper : MonoBehaviour {
 		// timeout branch instead.
 		if ((randomMovement - transform.position).magnitude < 1) {
 			//at destination I can have a break for 2 to 6 seconds, if you want the enemy to keep moving delete these 2 lines
+			if (pausing) yield break;
+			pausing = true;
 			yield return new WaitForSeconds(Random.Range(wanderPauseMin,wanderPauseMax));
+			pausing = false;
 			ChooseNextDestination();
 		}
 		//if we have been wanting for between max wander pause time find a destination
@@ -277,7 +279,10 @@ public class AiZapper : MonoBehaviour {
 			GetComponent<NavMeshAgent>().destination = randomMovement;
 			if ((randomMovement - transform.position).magnitude < 1) {
 				//at destination I can have a break for 0.5 to 2 seconds, if you want the enemy to keep moving delete these 2 lines
+				if (pausing) yield break;
+				pausing = true;
 				yield return new WaitForSeconds(Random.Range(0.5f,2));
+				pausing = false;
 				ChooseNextDestination();
 			}
 			//if we have been wanting for between max wander pause time find a destination
@@ -289,11 +294,11 @@ public class AiZapper : MonoBehaviour {
 	public virtual IEnumerator Attack() {
 		//add inacuracy to bullets since right now the shoot point is on the hip
 		Quaternion rotation = new Quaternion();
-		//var to see who is in front of the bullet so we can early bail
-		Vector3 direction=Vector3.Slerp(shootPos.TransformDirection(Vector3.forward),Random.onUnitSphere,inacuracy);
-			
 		// Turn towards our target
 		shootPos.LookAt(Target.transform.position);
+		
+		//var to see who is in front of the bullet so we can early bail
+		Vector3 direction=Vector3.Slerp(shootPos.TransformDirection(Vector3.forward),Random.onUnitSphere,inacuracy);
 		
 		//hold the inacuracy
 		RaycastHit hit=new RaycastHit();
@@ -313,8 +318,7 @@ public class AiZapper : MonoBehaviour {
 		if (Physics.Raycast(shootPos.position,direction, out hit,35.0f,~(1<<12))) { //12 see through
 			// Compute the rotation the bullet hole will have matching the hit surface normal.
 			Vector3 contact=hit.point;
-			// This rotation is also used for the muzzle effect below. On a miss it stays the
-			// default all-zero quaternion, and hit.point stays zero.
+			// This rotation is also used for the impact effect below, which only a hit spawns.
 			rotation=Quaternion.FromToRotation(Vector3.up, hit.normal);
 			//easier way to position bullets for things that move since we find distance and then we find where we hit the object to explode the bullet where it hit
 			if (bullet.GetComponent<SimpleBullet>().lifeTime != 0){ //if we have a lifeTime
@@ -336,7 +340,7 @@ public class AiZapper : MonoBehaviour {
 		}
 		
 		//spawn in bullet emitter so there a flash
-		Instantiate (bulletEmitter, hit.point+(hit.normal*0.001f), rotation);//update rotation to make it look like the bullets hit from the left at right direction
+		if (hit.collider) Instantiate (bulletEmitter, hit.point+(hit.normal*0.001f), rotation);//update rotation to make it look like the bullets hit from the left at right direction
 		
 		//wait for attackRate to come around again
 		yield return new WaitForSeconds(Random.Range(attackRate, attackRate*2));
@@ -425,7 +429,7 @@ public class AiZapper : MonoBehaviour {
 		if(Time.time - lastHit > 5) { //5 = 5 seconds
 			
 			//add to hitpoints
-			hitPoints += (int)((((maximumHitPoints/3)*Time.deltaTime)*1));
+			hitPoints += Mathf.CeilToInt(maximumHitPoints/3f*0.05f);
 			//make sure we are never above or below
 			hitPoints = (int)Mathf.Clamp(hitPoints, 0, maximumHitPoints);
 		}

@@ -59,10 +59,10 @@ public class AiZapper_Attack : MonoBehaviour
 
     public virtual void StateLogic()
     {
-        // Speed is measured from how far the transform moved since the previous call and passed on
-        // to any SetSpeed receivers.
+        // Speed is measured from how far the transform moved since the previous call, 0.05 s ago,
+        // and passed on to any SetSpeed receivers.
         Vector3 distance = (transform.position - previousPosition);
-        float speed = (distance.magnitude / Time.deltaTime);
+        float speed = (distance.magnitude / 0.05f);
         previousPosition = transform.position;
         float dist = Vector3.Distance(Target.position, transform.position);
 
@@ -82,7 +82,7 @@ public class AiZapper_Attack : MonoBehaviour
 
             // Decide if we want to strafe left or right
             Vector3 target = transform.InverseTransformPoint(randomMovement);
-            if (!(Vector3.Angle(transform.position - randomMovement, transform.forward) <= 30))
+            if (!(Vector3.Angle(randomMovement - transform.position, transform.forward) <= 30))
             {
                 if (target.x < 0)
                 {
@@ -228,9 +228,9 @@ public class AiZapper_Attack : MonoBehaviour
              * For inaccuracy being 0 the vector will look directly forward. For inaccuracy being 1 it will look in any location and everywhere within
              * one unit from the target.
              * */
+        shootPos.LookAt(Target.transform.position);
         Vector3 direction = Vector3.Slerp(shootPos.TransformDirection(Vector3.forward), UnityEngine.Random.onUnitSphere, inacuracy);
 
-        shootPos.LookAt(Target.transform.position);
         RaycastHit hit = new RaycastHit();
         GameObject bullet = ObjectPoolManager.CreatePooled(projectile, shootPos.position, shootPos.rotation) as GameObject;
 
@@ -264,16 +264,14 @@ public class AiZapper_Attack : MonoBehaviour
         }
         else
         {
-            if (hit.distance > 5)
-            {
-                // Give the bullet a fixed lifetime when nothing was hit
-                if (bullet.GetComponent<SimpleBullet>().lifeTime != 0)
-                    bullet.GetComponent<SimpleBullet>().lifeTime = 4;
-            }
+            // Give the bullet a fixed lifetime when nothing was hit
+            if (bullet.GetComponent<SimpleBullet>().lifeTime != 0)
+                bullet.GetComponent<SimpleBullet>().lifeTime = 4;
         }
 
         //this instatiates the bullet emitter object at the point the bullet hits
-        ObjectPoolManager.CreatePooled(bulletEmitter, hit.point + hit.normal * 0.001f, rotation);
+        if (hit.collider)
+            ObjectPoolManager.CreatePooled(bulletEmitter, hit.point + hit.normal * 0.001f, rotation);
 
         // Example: attackRate 0.25 gives a pause of 0.25 to 0.5 s.
         yield return new WaitForSeconds(UnityEngine.Random.Range(attackRate, attackRate * 2));
@@ -351,9 +349,9 @@ public class AiZapper_Attack : MonoBehaviour
     {
         if (Time.time - lastHit > 5)
         {
-            // maximumHitPoints / 3 is integer division: 1000 gives 333 per second. Example: a
-            // frame of 0.02 s adds 6.66, and the cast keeps 6.
-            hitPoints = (int)(hitPoints + maximumHitPoints / 3 * Time.deltaTime);
+            // Called every 0.05 s: a third of maximumHitPoints per second, rounded up to whole hit
+            // points. Example: 1000 adds 17 per call.
+            hitPoints = hitPoints + Mathf.CeilToInt(maximumHitPoints / 3f * 0.05f);
             hitPoints = Mathf.Clamp(hitPoints, 0, maximumHitPoints);
         }
     }

@@ -347,12 +347,10 @@ public class Guns : MonoBehaviour {
 				}
 			}else{//Null hit
 				if(bulletPrefab){
+					BulletSpawn.transform.LookAt(BulletSpawn.position + (playerCam.transform.forward * 200));
 					GameObject bullet = ObjectPoolManager.CreatePooled(bulletPrefab,BulletSpawn.position,BulletSpawn.rotation) as GameObject;
 					// A miss has no distance to time against, so a fixed five-second life is used.
 					bullet.GetComponent<SimpleBullet>().lifeTime = 5; //Time it for 5 seconds
-					// The spawn point is aimed after the bullet is created, so this bullet keeps
-					// the old aim and the new one only counts for the next shot.
-					BulletSpawn.transform.LookAt(BulletSpawn.position + (playerCam.transform.forward * 200));
 				}
 				if(bulletLaserRenderer1){
 					GameObject bullet1 = ObjectPoolManager.CreatePooled(bulletLaserRenderer1,BulletSpawn.transform.position,BulletSpawn.transform.rotation) as GameObject;

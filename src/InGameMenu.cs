@@ -77,12 +77,13 @@ public class InGameMenu : MonoBehaviour
 			// A sub-window clears MenuWindow, and each Back button sets it again, so only one
 			// panel shows at a time.
 			MenuWindow = false;
-			menu = !menu;
+			menu = true;
 			cInput.ShowMenu(menu);
 			GUI.SetNextControlName("Back");
 			if (GUI.Button(new Rect(Screen.width / 2 - 146, Screen.height / 2 - 140, 291, 30), "Back", "MenuButton")) {
 				ControlsWindow = false;
 				MenuWindow = true;
+				cInput.ShowMenu(false);
 			}
 			GUI.FocusControl("Back");
 		}
@@ -112,8 +113,8 @@ public class InGameMenu : MonoBehaviour
 			// and 0.4.
 			musicAudioValue = GUI.HorizontalScrollbar(new Rect(Screen.width / 2 - 65, Screen.height / 2 + 80, 130, 30), musicAudioValue, 0.1f, 0, 0.5f);
 			toggleVignetting = GUI.Toggle(new Rect(Screen.width / 2 - 100, Screen.height / 2 - 100, 235, 30), toggleVignetting, "Vignetting (Image Effect)");
+			GUI.FocusControl("Back");
 		}
-		GUI.FocusControl("Back");
 	}
 	public virtual void Main()
 	{

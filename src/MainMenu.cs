@@ -42,6 +42,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
     private float achievementCredits;
     public MenuTips TipWindow;
     private menuWindows selectedMenu = menuWindows.Main;
+    private int escapeFrame = -1;
     private bool fullscreen;
     private UnityEngine.Vector2 scrollViewVector = UnityEngine.Vector2.zero;
     private float windowX = 500f;
@@ -162,6 +163,16 @@ public class MainMenu : UnityEngine.MonoBehaviour
             ((UnityEngine.AudioSource) audioSoundtrack.GetComponent(typeof(UnityEngine.AudioSource))).volume = audioVolume;
     }
     
+    // Escape takes one step back per press: OnGUI runs several passes a frame, and the screen that
+    // a Back leads to must not take the same press again.
+    private bool EscapePressed()
+    {
+        if (!UnityEngine.Input.GetKeyDown(UnityEngine.KeyCode.Escape) || escapeFrame == UnityEngine.Time.frameCount)
+            return false;
+        escapeFrame = UnityEngine.Time.frameCount;
+        return true;
+    }
+    
     public virtual void OnGUI()
     {
         UnityEngine.GUI.skin = guiSkin;
@@ -230,7 +241,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
         
         if (selectedMenu == menuWindows.Missions)
         {
-            if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.Escape) || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
+            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
             {
                 selectedMenu = menuWindows.Main;
                 audio.PlayOneShot(clickAudio, 1.0F);
@@ -371,7 +382,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
         
         if (selectedMenu == menuWindows.Survival)
         {
-            if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.Escape) || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
+            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
             {
                 selectedMenu = menuWindows.Difficulty;
                 audio.PlayOneShot(clickAudio, 1.0F);
@@ -417,7 +428,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
         
         if (selectedMenu == menuWindows.Difficulty)
         {
-            if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.Escape) || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
+            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
             {
                 selectedMenu = menuWindows.Missions;
                 audio.PlayOneShot(clickAudio, 1.0F);

@@ -56,6 +56,7 @@ public class Player : UnityEngine.MonoBehaviour {
     private float shakeSpeed = (float) (40);
     private int numberOfShakes = (int) (1);
     private float originalPosition;
+    private int shakesRunning;
     // If true, diagonal speed will be limited to the speed on the x-z axes.
     private bool limitDiagonalSpeed = true;
     // If checked, toggles run by pressing Sprint once. If not, hold to toggle run.
@@ -149,7 +150,7 @@ public class Player : UnityEngine.MonoBehaviour {
             if (UnityEngine.Physics.Raycast(myTransform.position, -UnityEngine.Vector3.up, out hit, rayDistance, layerMask)) {
                 if (UnityEngine.Vector3.Angle(hit.normal, UnityEngine.Vector3.up) > slideLimit) sliding = true;
             } else {
-                UnityEngine.Physics.Raycast(contactPoint + UnityEngine.Vector3.up, -UnityEngine.Vector3.up, out hit, layerMask);
+                UnityEngine.Physics.Raycast(contactPoint + UnityEngine.Vector3.up, -UnityEngine.Vector3.up, out hit, UnityEngine.Mathf.Infinity, layerMask);
                 if (UnityEngine.Vector3.Angle(hit.normal, UnityEngine.Vector3.up) > slideLimit) sliding = true;
             }
             if (falling) {
@@ -330,8 +331,9 @@ public class Player : UnityEngine.MonoBehaviour {
             }
         }
         if (hitPoints >= 0) return;
-        // A stored teleport charge is spent on an instant respawn in place of the death sequence.
-        if (teleportCharges >= 1) Spawn();
+        // A stored teleport charge is spent on an instant respawn at full health in place of the
+        // death sequence.
+        if (teleportCharges >= 1) { hitPoints = maximumHitPoints; Spawn(); }
         else StartCoroutine(Die(false));
     }
 
@@ -370,7 +372,7 @@ public class Player : UnityEngine.MonoBehaviour {
             }
         }
         if (hitPoints >= 0) return;
-        if (teleportCharges >= 1) Spawn();
+        if (teleportCharges >= 1) { hitPoints = maximumHitPoints; Spawn(); }
         else StartCoroutine(Die(false));
     }
 
@@ -501,8 +503,8 @@ public class Player : UnityEngine.MonoBehaviour {
         int shake = numberOfShakes;
         float shakeDistance = startingShakeDistance;
         // This is the raw quaternion x component, not an Euler angle. It is restored when the
-        // shake ends.
-        originalPosition = UnityEngine.Camera.main.transform.localRotation.x;
+        // shake ends; a shake that starts during another keeps the first one's value.
+        if (shakesRunning++ == 0) originalPosition = UnityEngine.Camera.main.transform.localRotation.x;
         ((FadeInOut) cam.GetComponent(typeof(FadeInOut))).fadeIn();
         while (shake != 0) {
             float timer = (UnityEngine.Time.time - hitTime) * shakeSpeed;
@@ -519,6 +521,7 @@ public class Player : UnityEngine.MonoBehaviour {
             }
             yield return null;
         }
+        shakesRunning--;
         float ori = originalPosition;
         UnityEngine.Quaternion from1 = UnityEngine.Camera.main.transform.localRotation;
         from1.x = ori;

@@ -24,7 +24,7 @@ public class RandomCameraShake : MonoBehaviour {
 		var cam = Camera.main;        // the shaked camera
 		
 		float hitTime = Time.time;        // when was the camera shake last called
-		float originalPosition = 0;    // the initial position the camera is in
+		float originalPosition = cam.transform.localRotation.y;    // the initial position the camera is in
 		int shake = numberOfShakes;     // A local instance on how many shakes the camera should make
 		float shakeDistance = startingShakeDistance;     // local instance on the shakeDistance
 		
@@ -47,8 +47,6 @@ public class RandomCameraShake : MonoBehaviour {
 			yield return null;  // yield to the rest of the code
 		}
 		Quaternion resetRotation = Camera.main.transform.localRotation;
-		// originalPosition is always 0 here, so y returns to 0 rather than to its value before the
-		// shake.
 		resetRotation.y = originalPosition;
 		Camera.main.transform.localRotation = resetRotation; // Set the camera back to its original position
 	}

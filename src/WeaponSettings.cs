@@ -99,7 +99,7 @@ public class WeaponSettings : MonoBehaviour {
 		if (!(Time.timeScale <= 0)) { //IF theres no pause
 			if (cam)
 			{ //And our cam is true
-				if (cInput.GetKey("Aim") && !GetComponent<Guns>().isReloading) { //If the user has pressed the aim key
+				if (cInput.GetKey("Aim") && !(GetComponent<Guns>() && GetComponent<Guns>().isReloading)) { //If the user has pressed the aim key
 					// The +1 margin stops zooming once the FOV is within one degree of
 					// zoomDistance.
 					if (cam.fieldOfView >= zoomDistance + 1) { //If our camera FOV is bigger than our zoom distance

@@ -34,6 +34,13 @@ public class MenuTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetFloat("CurrentDifficulty"));
         Input.Hold(KeyCode.Escape);
         Host.Frames(3);
+        Assert.NotNull(Drawn("HARD"));
+        Input.Release(KeyCode.Escape);
+        Press(KeyCode.Escape);
+        Host.Frame();
+        Assert.NotNull(Drawn("SURVIVAL"));
+        Press(KeyCode.Escape);
+        Host.Frame();
         Assert.NotNull(Drawn("MISSIONS"));
     }
 

@@ -96,6 +96,12 @@ public class EnemyTests : GameTest
         Map();
         GameObject tank = Enemy(Spawner.enemyWave5, 25);
         Assert.True(tank.GetComponent<AiTank>().CanSeePlayer());
+        // a shot is cast along the turned muzzle, even when the muzzle faced away before it
+        Set(tank.GetComponent<AiTank>(), "attackReady", false);
+        tank.GetComponent<AiTank>().shootPos.localRotation = Quaternion.Euler(0, 180, 0);
+        tank.GetComponent<AiTank>().StartCoroutine(tank.GetComponent<AiTank>().Attack());
+        Host.Seconds(1);
+        Assert.True(PlayerScript.hitPoints < 100, "the turned shot hits");
         Host.Seconds(6);
         Assert.True(Played("TankShot"));
         Assert.True(PlayerScript.hitPoints < 100);
@@ -117,6 +123,21 @@ public class EnemyTests : GameTest
         AiZapper ai = zapper.GetComponent<AiZapper>();
         Host.Seconds(0.5f);
         Assert.Equal(AiZapper.aiState.Patrol, ai.state);
+        // at its patrol point it pauses, then picks one new point
+        ai.wanderPauseMin = ai.wanderPauseMax = 3;
+        Set(ai, "randomMovement", zapper.transform.position);
+        Host.Seconds(3.1f);
+        object next = Field(ai, "randomMovement");
+        Assert.NotEqual(zapper.transform.position, next);
+        Host.Seconds(0.5f);
+        Assert.Equal(next, Field(ai, "randomMovement"));
+        // a shot that hits nothing leaves no impact
+        Transform sky = new GameObject("Sky").transform;
+        sky.position = ai.shootPos.position + zapper.transform.forward * 10 + Vector3.up * 100;
+        ai.Target = sky;
+        ai.StartCoroutine(ai.Attack());
+        Assert.Null(GameObject.Find("ZapImpact(Clone)"));
+        ai.Target = Player.transform;
         zapper.GetComponent<NavMeshAgent>().enabled = false;
         zapper.transform.position = new Vector3(0, 0, 10);
         zapper.transform.rotation = Quaternion.LookRotation(Vector3.back);
@@ -162,9 +183,24 @@ public class EnemyTests : GameTest
     public void ZapperAttackSeeksStrafesShootsAndRegenerates()
     {
         Map();
+        // held off its own attacks: a shot that hits nothing lives 4 s and leaves no impact; a
+        // shot is cast along the turned muzzle
+        Set(Spawner.enemyWave12.GetComponent<AiZapper_Attack>(), "lastHit", 1000);
         GameObject zapper = Enemy(Spawner.enemyWave12, 12);
         AiZapper_Attack ai = zapper.GetComponent<AiZapper_Attack>();
         zapper.transform.rotation = Quaternion.LookRotation(Vector3.back);
+        Transform sky = new GameObject("Sky").transform;
+        sky.position = ai.shootPos.position + zapper.transform.forward * 10 + Vector3.up * 100;
+        ai.Target = sky;
+        ai.StartCoroutine(ai.Attack());
+        Assert.Equal(4, GameObject.Find("ZapBolt(Clone)").GetComponent<SimpleBullet>().lifeTime);
+        Assert.Null(GameObject.Find("ZapImpact(Clone)"));
+        ai.Target = Player.transform;
+        ai.shootPos.localRotation = Quaternion.Euler(0, 180, 0);
+        ai.StartCoroutine(ai.Attack());
+        Host.Seconds(0.5f);
+        Assert.True(PlayerScript.hitPoints < 100, "the turned shot hits");
+        Set(ai, "lastHit", 0);
         Host.Seconds(8);
         Assert.True(Played("Zap"));
         Assert.True(PlayerScript.hitPoints < 100);

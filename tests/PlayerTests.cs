@@ -171,6 +171,13 @@ public class PlayerTests : GameTest
         Assert.Contains(GUI.LastPass, c => c.text == "ElectricOverlay");
         Host.Seconds(3);
         Assert.DoesNotContain(GUI.LastPass, c => c.text == "ElectricOverlay");
+
+        // a stored teleport charge takes a lethal hit and respawns the player at full health
+        Set(PlayerScript, "teleportCharges", 2);
+        PlayerScript.ApplyDamage(1000);
+        Assert.Equal(100, PlayerScript.hitPoints);
+        PlayerScript.ApplyDamage2(2000);
+        Assert.Equal(100, PlayerScript.hitPoints);
     }
 
     [Fact]

@@ -126,6 +126,12 @@ public class WeaponTests : GameTest
         Slicer(8);
         Host.Seconds(0.5f);
         Assert.Equal(Color.red, Weapons.crossHairGUI.color);
+
+        // a weapon without Guns aims too
+        Object.Destroy(Gun);
+        Input.Hold(KeyCode.Mouse1);
+        Host.Seconds(1);
+        Assert.Equal(40, Camera.main.fieldOfView, 0);
     }
 
     [Fact]

@@ -154,6 +154,14 @@ public class WorldTests : GameTest
         Assert.Equal(0, menu.menuSelection(menu.menuOptions, 4, "down"));
         Assert.Equal(2, menu.menuSelection(menu.menuOptions, 2, "left"));
         Press(KeyCode.DownArrow);
+        Press(KeyCode.Return);
+        Host.Frame();
+        Assert.True(cInput.ShowMenu());
+        Host.Frame();
+        Assert.True(cInput.ShowMenu(), "the bindings menu stays up while Controls is open");
+        Click("Back");
+        Host.Frame();
+        Assert.False(cInput.ShowMenu());
         Press(KeyCode.DownArrow);
         Press(KeyCode.Return);
         Host.Frame();
@@ -247,7 +255,10 @@ public class WorldTests : GameTest
         int changes = 0;
         for (int i = 0; i < 30; i++) { Host.Frame(); if (Get<Light>("FlickerLight").enabled != on) { changes++; on = !on; } }
         Assert.True(changes > 2);
+        Camera.main.GetComponent<MouseLook>().enabled = false;
+        Camera.main.transform.localRotation = Quaternion.Euler(0, 30, 0);
         Host.Seconds(21);
         Assert.True(Played("Rumble"));
+        Assert.Equal(Quaternion.Euler(0, 30, 0).y, Camera.main.transform.localRotation.y, 4);
     }
 }

@@ -1,7 +1,6 @@
 [System.Serializable]
 [UnityEngine.RequireComponent(typeof(PlayerAttributes))]
 [UnityEngine.RequireComponent(typeof(UnityEngine.CharacterController))]
-[UnityEngine.RequireComponent(typeof(UnityEngine.CharacterController))]
 [UnityEngine.RequireComponent(typeof(InventorySystem))]
 [UnityEngine.RequireComponent(typeof(MouseLook))]
 [UnityEngine.RequireComponent(typeof(AchievementStats))]
@@ -15,9 +14,9 @@ public class Player : UnityEngine.MonoBehaviour {
     public object playerAttributes;
     public float superJumpHeight = 15;
     public float jumpHeight = 8;
-    private float normalSpeed = (float) 5.5;
-    private float maxSpeed = (float) 7;
-    private float crouchSpeed = (float) 3;
+    private float normalSpeed = 5.5f;
+    private float maxSpeed = 7;
+    private float crouchSpeed = 3;
     private UnityEngine.AudioSource secondaryAudioSource;
     public UnityEngine.AudioClip[] walkSoundsDirt;
     public UnityEngine.AudioClip[] walkSoundsConcrete;
@@ -27,21 +26,21 @@ public class Player : UnityEngine.MonoBehaviour {
     public UnityEngine.AudioClip die;
     public UnityEngine.AudioClip spawn;
     public UnityEngine.GUITexture energyGUI;
-    private int teleportCharges = (int) 0;
+    private int teleportCharges = 0;
 
-    internal float hitPoints = (float) (100);
-    internal float maximumHitPoints = (float) (100);
-    private float playerEnergy = (float) (25);
-    private float maxPlayerEnergy = (float) (25);
-    private float energyRegenerateSpeed = (float) (4);
-    private float healthLeft = (float) (100);
-    private float audioStepLength = (float) 0.4;
-    private float pushPower = (float) 2;
+    internal float hitPoints = 100;
+    internal float maximumHitPoints = 100;
+    private float playerEnergy = 25;
+    private float maxPlayerEnergy = 25;
+    private float energyRegenerateSpeed = 4;
+    private float healthLeft = 100;
+    private float audioStepLength = 0.4f;
+    private float pushPower = 2;
     private float airTime;
-    private int lastHit = (int) (10);
+    private int lastHit = 10;
 
-    private int lastElectricuted = (int) (10);
-    private float gotHitTimer = (float) -1;
+    private int lastElectricuted = 10;
+    private float gotHitTimer = -1;
     private string Ground = "Snow";
     public bool allowRespawn;
 
@@ -51,10 +50,10 @@ public class Player : UnityEngine.MonoBehaviour {
     internal bool Sprinting;
     private bool Crouching;
     private bool dieing;
-    private float startingShakeDistance = (float) 0.05;
-    private float decreasePercentage = (float) 0.5;
-    private float shakeSpeed = (float) (40);
-    private int numberOfShakes = (int) (1);
+    private float startingShakeDistance = 0.05f;
+    private float decreasePercentage = 0.5f;
+    private float shakeSpeed = 40;
+    private int numberOfShakes = 1;
     private float originalPosition;
     private int shakesRunning;
     // If true, diagonal speed will be limited to the speed on the x-z axes.
@@ -62,21 +61,21 @@ public class Player : UnityEngine.MonoBehaviour {
     // If checked, toggles run by pressing Sprint once. If not, hold to toggle run.
     private bool toggleRun;
     // The Y position is recorded when a fall starts. When the difference from fall start level and transform.position.y exceeds this threshold, apply damage
-    private float fallingDamageThreshold = (float) 5;
+    private float fallingDamageThreshold = 5;
     // If checked, player will slide down when standing on object which has too steep angle (see slideLimit).
     private bool slideWhenOverSlopeLimit = true;
     // If checked and the player is on an object tagged "Slide", he will slide down it regardless of the slope limit.
     private bool slideOnTaggedObjects;
-    public float slideSpeed = (float) 5;
+    public float slideSpeed = 5;
     // If checked, the player can change direction while in the air.
     public bool airControl;
     // This stops the character from sliding down when he's on a small hill. Increase the value for more control.
-    public float antiBumpFactor = (float) .75;
-    public float gravity = (float) 20;
+    public float antiBumpFactor = .75f;
+    public float gravity = 20;
     // How many times the player can jump per button press.
-    public int antiBunnyHopFactor = (int) 1;
+    public int antiBunnyHopFactor = 1;
     public UnityEngine.AudioClip fallDamage;
-    private UnityEngine.Vector3 moveDirection = new UnityEngine.Vector3((float) 0, (float) 0, (float) 0);
+    private UnityEngine.Vector3 moveDirection = new UnityEngine.Vector3(0, 0, 0);
     internal bool grounded;
     private UnityEngine.CharacterController controller;
     private UnityEngine.Transform myTransform;
@@ -90,9 +89,9 @@ public class Player : UnityEngine.MonoBehaviour {
     private UnityEngine.Vector3 contactPoint;
     private bool playerControl;
     private int jumpTimer;
-    public float walkSpeed = (float) (5.5);
-    public float runSpeed = (float) (7);
-    public float jumpSpeed = (float) (8);
+    public float walkSpeed = 5.5f;
+    public float runSpeed = 7;
+    public float jumpSpeed = 8;
     private float fallDistance;
     private UnityEngine.Transform activePlatform;
     private UnityEngine.Vector3 activeGlobalPlatformPoint;
@@ -100,10 +99,10 @@ public class Player : UnityEngine.MonoBehaviour {
     private UnityEngine.Quaternion activeGlobalPlatformRotation;
     private UnityEngine.Quaternion activeLocalPlatformRotation;
     private float sprintTime;
-    private int layerMask = (byte) 1 == 0 ? 4 : 1;
+    private int layerMask = 1;
     private bool dead;
-    public int runFOV = (int) 80;
-    public int normalFOV = (int) 70;
+    public int runFOV = 80;
+    public int normalFOV = 70;
 
     public virtual void Start() {
         lastHit = (int) UnityEngine.Time.time;
@@ -118,8 +117,8 @@ public class Player : UnityEngine.MonoBehaviour {
         speed = walkSpeed;
         // Reaches just past the bottom of the capsule from its centre. Height 2 with radius 0.5
         // gives 1.5.
-        rayDistance = controller.height * (float) .5 + controller.radius;
-        slideLimit = (float) 35;
+        rayDistance = controller.height * .5f + controller.radius;
+        slideLimit = 35;
         // Starting at the factor allows the first jump at once.
         jumpTimer = antiBunnyHopFactor;
         if (UnityEngine.GameObject.FindWithTag("playerWeapons")) this.PlayerWeapons = UnityEngine.GameObject.FindWithTag("playerWeapons");
@@ -139,7 +138,7 @@ public class Player : UnityEngine.MonoBehaviour {
     public virtual void Update() {
         float inputX = cInput.GetAxis("Horizontal");
         float inputY = cInput.GetAxis("Vertical");
-        float moveDamping = inputX != 0 && inputY != 0 && limitDiagonalSpeed ? (float) .7071 : (float) 1;
+        float moveDamping = inputX != 0 && inputY != 0 && limitDiagonalSpeed ? .7071f : 1;
         if (dead) {
             inputY = 0;
             inputX = 0;
@@ -161,40 +160,40 @@ public class Player : UnityEngine.MonoBehaviour {
                 // Sprinting needs all of these at once: grounded, speed over 2, not jumped, energy
                 // left, the PlayerAttributes sprinting flag, the key held, forward input with no
                 // sideways input, not crouching and not aiming.
-                if (!(controller.velocity.magnitude <= 2) && !Jumped && !(playerEnergy <= 0) && ((PlayerAttributes) playerAttributes).sprinting && cInput.GetKey("Sprint") && !(cInput.GetAxis("Vertical") <= 0) && cInput.GetAxis("Horizontal") == 0 && !Crouching && !((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).aiming) {
+                if (!(controller.velocity.magnitude <= 2) && !Jumped && !(playerEnergy <= 0) && ((PlayerAttributes) playerAttributes).sprinting && cInput.GetKey("Sprint") && !(cInput.GetAxis("Vertical") <= 0) && cInput.GetAxis("Horizontal") == 0 && !Crouching && !this.PlayerWeapons.GetComponent<PlayerWeapons>().aiming) {
                     // Energy drains 8 per second, so a full 25 lasts about 3.1 s. At 4 per second
                     // it takes 6.25 s to refill.
-                    playerEnergy -= (float)1 * UnityEngine.Time.deltaTime * 8;
-                    playerEnergy = UnityEngine.Mathf.Clamp(playerEnergy, (float) 0, maxPlayerEnergy);
-                    sprintTime += (float)1 * UnityEngine.Time.deltaTime;
+                    playerEnergy -= 1 * UnityEngine.Time.deltaTime * 8;
+                    playerEnergy = UnityEngine.Mathf.Clamp(playerEnergy, 0, maxPlayerEnergy);
+                    sprintTime += 1 * UnityEngine.Time.deltaTime;
                     // Adds 1 per frame until speed passes 7. Starting from 4.5 it goes 5.5, 6.5,
                     // 7.5 and stops at 7.5.
-                    if (!(speed > maxSpeed)) speed += (float) 1;
+                    if (!(speed > maxSpeed)) speed += 1;
                     // The field of view widens by 1.4 times runFOV per second, about 112 degrees
                     // per second at 80. The step from 70 to 80 takes under 0.1 s and can overshoot
                     // by one frame.
-                    if (UnityEngine.Camera.main && !(UnityEngine.Camera.main.fieldOfView >= runFOV)) UnityEngine.Camera.main.fieldOfView = UnityEngine.Camera.main.fieldOfView + runFOV * UnityEngine.Time.deltaTime * (float) 1.4;
-                    audioStepLength = (float) 0.25;
+                    if (UnityEngine.Camera.main && !(UnityEngine.Camera.main.fieldOfView >= runFOV)) UnityEngine.Camera.main.fieldOfView = UnityEngine.Camera.main.fieldOfView + runFOV * UnityEngine.Time.deltaTime * 1.4f;
+                    audioStepLength = 0.25f;
                     Sprinting = true;
                 }
                 else {
                     Sprinting = false;
                     sprintTime = 0;
-                    if (((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).aiming) {
+                    if (this.PlayerWeapons.GetComponent<PlayerWeapons>().aiming) {
                         // While aiming, speed drops 1 per frame until it falls below crouchSpeed:
                         // 4.5, 3.5, 2.5.
                         if (!(speed < crouchSpeed)) {
                             speed--;
-                            audioStepLength = (float) 0.8;
+                            audioStepLength = 0.8f;
                         }
                     }
                     else {
                         // Grounded walking speed is normalSpeed minus 1, which is 4.5. walkSpeed
                         // applies only until the first grounded frame.
                         speed = normalSpeed - 1;
-                        audioStepLength = (float) 0.4;
+                        audioStepLength = 0.4f;
                     }
-                    if (UnityEngine.Camera.main && !(UnityEngine.Camera.main.fieldOfView <= normalFOV)) UnityEngine.Camera.main.fieldOfView = UnityEngine.Camera.main.fieldOfView - normalFOV * UnityEngine.Time.deltaTime * (float) 1.4;
+                    if (UnityEngine.Camera.main && !(UnityEngine.Camera.main.fieldOfView <= normalFOV)) UnityEngine.Camera.main.fieldOfView = UnityEngine.Camera.main.fieldOfView - normalFOV * UnityEngine.Time.deltaTime * 1.4f;
                 }
             }
             // If sliding (and it's allowed), or if we're on an object tagged "Slide", get a vector pointing down the slope we're on
@@ -202,7 +201,7 @@ public class Player : UnityEngine.MonoBehaviour {
                 UnityEngine.Vector3 hitNormal = hit.normal;
                 // Flipping the normal's y and then orthonormalizing leaves a vector that lies in
                 // the slope plane and points downhill.
-                moveDirection = new UnityEngine.Vector3((float) hitNormal.x, -hitNormal.y, (float) hitNormal.z);
+                moveDirection = new UnityEngine.Vector3(hitNormal.x, -hitNormal.y, hitNormal.z);
                 UnityEngine.Vector3.OrthoNormalize(ref hitNormal, ref moveDirection);
                 moveDirection *= slideSpeed;
                 playerControl = false;
@@ -249,20 +248,19 @@ public class Player : UnityEngine.MonoBehaviour {
             // platform. A platform that slid 0.2 units along x since last frame moves the player
             // 0.2 units along x.
             UnityEngine.Vector3 newGlobalPlatformPoint = activePlatform.TransformPoint(activeLocalPlatformPoint);
-            UnityEngine.Vector3 localvar = newGlobalPlatformPoint - activeGlobalPlatformPoint;
-            transform.position = localvar + transform.position;
+            transform.position = newGlobalPlatformPoint - activeGlobalPlatformPoint + transform.position;
             // Support moving platform rotation
             UnityEngine.Quaternion newGlobalPlatformRotation = activePlatform.rotation * activeLocalPlatformRotation;
-            UnityEngine.Quaternion rotationDiff1 = newGlobalPlatformRotation * UnityEngine.Quaternion.Inverse(activeGlobalPlatformRotation);
+            UnityEngine.Quaternion rotationDiff = newGlobalPlatformRotation * UnityEngine.Quaternion.Inverse(activeGlobalPlatformRotation);
             //rotate around y only
-            UnityEngine.Quaternion rotationDiff = UnityEngine.Quaternion.FromToRotation(rotationDiff1 * transform.up, transform.up) * rotationDiff1;
+            rotationDiff = UnityEngine.Quaternion.FromToRotation(rotationDiff * transform.up, transform.up) * rotationDiff;
             transform.rotation = rotationDiff * transform.rotation;
         }
         // Cleared before Move so the platform is kept only while the player keeps landing on it. A
         // platform left this frame is no longer carried on the next one.
         activePlatform = null;
         if (dead) {
-            moveDirection = new UnityEngine.Vector3((float) 0, (float) 0, (float) 0);
+            moveDirection = new UnityEngine.Vector3(0, 0, 0);
             moveDirection.y -= gravity * UnityEngine.Time.deltaTime * speed;
         }
 
@@ -291,17 +289,17 @@ public class Player : UnityEngine.MonoBehaviour {
         healthLeft = maximumHitPoints - hitPoints;
         if (!(hitPoints >= maximumHitPoints)) RegenerateHealth();
         if (!(UnityEngine.Time.time - lastElectricuted <= 1) && Electrocuted) {
-            ((FadeInOut) this.PlayerWeapons.GetComponent<FadeInOut>()).fadeIn();
+            this.PlayerWeapons.GetComponent<FadeInOut>().fadeIn();
             Electrocuted = false;
         }
         //Regenerate sprinting
         if (!cInput.GetKey("Sprint") && !Sprinting && !Crouching && !(playerEnergy >= maxPlayerEnergy)) {
             playerEnergy += energyRegenerateSpeed * UnityEngine.Time.deltaTime;
-            playerEnergy = UnityEngine.Mathf.Clamp(playerEnergy, (float) 0, maxPlayerEnergy);
+            playerEnergy = UnityEngine.Mathf.Clamp(playerEnergy, 0, maxPlayerEnergy);
         }
         // The bar is 488 pixels wide at full health. 50 of 100 HP sets xMax to xMin plus 244.
         float healthFraction = UnityEngine.Mathf.Clamp01(hitPoints / maximumHitPoints);
-        float fillPatchX = energyGUI.pixelInset.xMin + (float)488 * healthFraction;
+        float fillPatchX = energyGUI.pixelInset.xMin + 488 * healthFraction;
         UnityEngine.Rect inset = energyGUI.pixelInset;
         inset.xMax = fillPatchX;
         energyGUI.pixelInset = inset;
@@ -319,7 +317,7 @@ public class Player : UnityEngine.MonoBehaviour {
         if (!(UnityEngine.Time.time <= gotHitTimer) && painBig && painLittle) {
             // The big pain sound plays when HP drops below 20 percent of maximum (20 of 100) or a
             // single hit is over 20.
-            if (hitPoints < maximumHitPoints * (float) 0.2 || damage > 20) {
+            if (hitPoints < maximumHitPoints * 0.2f || damage > 20) {
                 if (painBig)
                     secondaryAudioSource.PlayOneShot(painBig);
                 gotHitTimer = UnityEngine.Time.time + UnityEngine.Random.Range(painBig.length * 2, painBig.length * 3);
@@ -360,7 +358,7 @@ public class Player : UnityEngine.MonoBehaviour {
         hitPoints -= damage / 10;
         StartCoroutine(CameraShake());
         if (!(UnityEngine.Time.time <= gotHitTimer) && painBig && painLittle) {
-            if (hitPoints < maximumHitPoints * (float) 0.2 || damage > 20) {
+            if (hitPoints < maximumHitPoints * 0.2f || damage > 20) {
                 if (painBig)
                     secondaryAudioSource.PlayOneShot(painBig);
                 gotHitTimer = UnityEngine.Time.time + UnityEngine.Random.Range(painBig.length * 2, painBig.length * 3);
@@ -382,7 +380,7 @@ public class Player : UnityEngine.MonoBehaviour {
         lastElectricuted = (int) UnityEngine.Time.time;
         if (Electrocuted) return;
         Electrocuted = true;
-        ((FadeInOut) this.PlayerWeapons.GetComponent<FadeInOut>()).fadeInAndStay();
+        this.PlayerWeapons.GetComponent<FadeInOut>().fadeInAndStay();
     }
 
     private bool Electrocuted;
@@ -395,8 +393,8 @@ public class Player : UnityEngine.MonoBehaviour {
         // about 16.0 s, 3.3 s after the hit. At 15 HP per second, healing from 40 to 100 takes 4
         // s.
         if (UnityEngine.Time.time - lastHit <= 4 || dieing) return;
-        hitPoints += (float) 1 * UnityEngine.Time.deltaTime * 15;
-        hitPoints = UnityEngine.Mathf.Clamp(hitPoints, (float) 0, maximumHitPoints);
+        hitPoints += 1 * UnityEngine.Time.deltaTime * 15;
+        hitPoints = UnityEngine.Mathf.Clamp(hitPoints, 0, maximumHitPoints);
     }
 
     public virtual System.Collections.IEnumerator Die(bool deathBarrier) {
@@ -404,12 +402,12 @@ public class Player : UnityEngine.MonoBehaviour {
         else if (!dieing) {
             dieing = true;
             secondaryAudioSource.PlayOneShot(die);
-            ((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).enabled = false;
-            ((GrayscaleEffect) UnityEngine.Camera.main.GetComponent<GrayscaleEffect>()).enabled = true;
+            this.PlayerWeapons.GetComponent<PlayerWeapons>().enabled = false;
+            UnityEngine.Camera.main.GetComponent<GrayscaleEffect>().enabled = true;
             UnityEngine.GUI.enabled = false;
-            ((UnityEngine.CharacterController) GetComponent(typeof(UnityEngine.CharacterController))).height = (float) (0.1);
+            ((UnityEngine.CharacterController) GetComponent(typeof(UnityEngine.CharacterController))).height = 0.1f;
             UnityEngine.Vector3 newCenter = ((UnityEngine.CharacterController) GetComponent(typeof(UnityEngine.CharacterController))).center;
-            newCenter.y = (float) (0.5);
+            newCenter.y = 0.5f;
             ((UnityEngine.CharacterController) GetComponent(typeof(UnityEngine.CharacterController))).center = newCenter;
             moveable = false;
             canMove = false;
@@ -420,22 +418,22 @@ public class Player : UnityEngine.MonoBehaviour {
                 Spawn();
                 achievementManagerScript.ALivalink();
                 UnityEngine.GUI.enabled = true;
-                ((GrayscaleEffect) UnityEngine.Camera.main.GetComponent<GrayscaleEffect>()).enabled = false;
+                UnityEngine.Camera.main.GetComponent<GrayscaleEffect>().enabled = false;
                 this.PlayerWeapons.SetActive(true);
-                ((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).enabled = true;
-                StartCoroutine(((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).SelectWeapon(0));
+                this.PlayerWeapons.GetComponent<PlayerWeapons>().enabled = true;
+                StartCoroutine(this.PlayerWeapons.GetComponent<PlayerWeapons>().SelectWeapon(0));
                 // Refills only the equipped gun by copying maxAmmo into ammo on its Guns
                 // component, through runtime property access.
-                Boo.Lang.Runtime.RuntimeServices.SetProperty(UnityScript.Lang.UnityRuntimeServices.Invoke(((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).gunEquipped, "GetComponent", new object[]{
+                Boo.Lang.Runtime.RuntimeServices.SetProperty(UnityScript.Lang.UnityRuntimeServices.Invoke(this.PlayerWeapons.GetComponent<PlayerWeapons>().gunEquipped, "GetComponent", new object[]{
                             "Guns"
                         }, typeof(UnityEngine.MonoBehaviour))
-                        , "ammo", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.Invoke(((PlayerWeapons) this.PlayerWeapons.GetComponent<PlayerWeapons>()).gunEquipped, "GetComponent", new object[]{
+                        , "ammo", UnityScript.Lang.UnityRuntimeServices.GetProperty(UnityScript.Lang.UnityRuntimeServices.Invoke(this.PlayerWeapons.GetComponent<PlayerWeapons>().gunEquipped, "GetComponent", new object[]{
                                 "Guns"
                             }, typeof(UnityEngine.MonoBehaviour))
                             , "maxAmmo"));
                 Boo.Lang.Runtime.RuntimeServices.SetProperty(this.PlayerWeapons.GetComponent("PlayerSpecials"), "grenades", UnityScript.Lang.UnityRuntimeServices.GetProperty(this.PlayerWeapons.GetComponent("PlayerSpecials"), "maxGrenades"
                         ));
-                ((UnityEngine.CharacterController) GetComponent(typeof(UnityEngine.CharacterController))).height = (float) 2;
+                ((UnityEngine.CharacterController) GetComponent(typeof(UnityEngine.CharacterController))).height = 2;
                 UnityEngine.Vector3 standingCenter = ((UnityEngine.CharacterController) GetComponent(typeof(UnityEngine.CharacterController))).center;
                 standingCenter.y = 0;
                 ((UnityEngine.CharacterController) GetComponent(typeof(UnityEngine.CharacterController))).center = standingCenter;
@@ -457,9 +455,9 @@ public class Player : UnityEngine.MonoBehaviour {
         // Every Spawn uses up a stored charge, including the one from Start and ones after death.
         if (teleportCharges >= 1) {
             teleportCharges -= 1;
-            ((InventorySystem) GetComponent<InventorySystem>()).usedTeleportCharge = true;
+            GetComponent<InventorySystem>().usedTeleportCharge = true;
         }
-        ((FadeInOut) GetComponent<FadeInOut>()).fadeIn();
+        GetComponent<FadeInOut>().fadeIn();
         secondaryAudioSource.PlayOneShot(spawn, 0.4f);
         transform.position = respawn.transform.position;
         transform.localRotation = respawn.transform.localRotation;
@@ -508,13 +506,12 @@ public class Player : UnityEngine.MonoBehaviour {
         ((FadeInOut) cam.GetComponent(typeof(FadeInOut))).fadeIn();
         while (shake != 0) {
             float timer = (UnityEngine.Time.time - hitTime) * shakeSpeed;
-            float shake1 = originalPosition + UnityEngine.Mathf.Sin(timer) * shakeDistance;
-            UnityEngine.Quaternion from = cam.transform.localRotation;
-            from.x = shake1;
-            cam.transform.localRotation = from;
+            UnityEngine.Quaternion rotation = cam.transform.localRotation;
+            rotation.x = originalPosition + UnityEngine.Mathf.Sin(timer) * shakeDistance;
+            cam.transform.localRotation = rotation;
             // One cycle ends when the sine argument passes 2π. With shakeSpeed 40 that is about
             // 0.157 s, and the amplitude halves each cycle.
-            if (timer > (float) 6.2831855) {
+            if (timer > 2 * UnityEngine.Mathf.PI) {
                 hitTime = UnityEngine.Time.time;
                 shakeDistance *= decreasePercentage;
                 shake -= 1;
@@ -522,9 +519,8 @@ public class Player : UnityEngine.MonoBehaviour {
             yield return null;
         }
         shakesRunning--;
-        float ori = originalPosition;
-        UnityEngine.Quaternion from1 = UnityEngine.Camera.main.transform.localRotation;
-        from1.x = ori;
-        UnityEngine.Camera.main.transform.localRotation = from1;
+        UnityEngine.Quaternion restRotation = UnityEngine.Camera.main.transform.localRotation;
+        restRotation.x = originalPosition;
+        UnityEngine.Camera.main.transform.localRotation = restRotation;
     }
 }

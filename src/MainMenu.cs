@@ -92,23 +92,15 @@ public class MainMenu : UnityEngine.MonoBehaviour
         
         // Both 1280x720 and 1920x1080 are always appended after the display's own modes. The list
         // can therefore contain the same size twice.
-        if (true)
-        {
-            UnityEngine.Resolution emptyRes = new UnityEngine.Resolution();
-            UnityEngine.Resolution t = emptyRes;
-            t.width = 1280;
-            t.height = 720;
-            resolutions.Add(t);
-        }
+        UnityEngine.Resolution hd = new UnityEngine.Resolution();
+        hd.width = 1280;
+        hd.height = 720;
+        resolutions.Add(hd);
         
-        if (true)
-        {
-            UnityEngine.Resolution emptyRes = new UnityEngine.Resolution();
-            UnityEngine.Resolution t = emptyRes;
-            t.width = 1920;
-            t.height = 1080;
-            resolutions.Add(t);
-        }
+        UnityEngine.Resolution fullHd = new UnityEngine.Resolution();
+        fullHd.width = 1920;
+        fullHd.height = 1080;
+        resolutions.Add(fullHd);
         
         fullscreen = UnityEngine.Screen.fullScreen;
         // Ten slots match the ten rows that UpdateHScore fills and HighscoreWindow draws. Each
@@ -182,7 +174,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
         // in one block can therefore start drawing later in the same OnGUI pass.
         if (selectedMenu == menuWindows.Main)
         {
-            if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "MISSIONS", new UnityEngine.GUIStyle(guiStyle)))
+            if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2, 200f, 25f), "MISSIONS", new UnityEngine.GUIStyle(guiStyle)))
             {
                 selectedMenu = menuWindows.Missions;
                 audio.PlayOneShot(clickAudio, 1.0F);
@@ -241,7 +233,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
         
         if (selectedMenu == menuWindows.Missions)
         {
-            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
+            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
             {
                 selectedMenu = menuWindows.Main;
                 audio.PlayOneShot(clickAudio, 1.0F);
@@ -260,7 +252,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
             // the two screens can be selected at a time.
             UnityEngine.GUI.Window(
                 7,
-                new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 300), UnityEngine.Screen.height / 2, 600f, 280f),
+                new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 300, UnityEngine.Screen.height / 2, 600f, 280f),
                 (id) => HighscoreWindow(id),
                 "Highscore"
             );
@@ -309,7 +301,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
         
         if (selectedMenu == menuWindows.Settings)
         {
-            if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.Escape) || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
+            if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.Escape) || UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
             {
                 // The settings below are written to PlayerPrefs only when leaving this screen.
                 SaveData();
@@ -317,12 +309,12 @@ public class MainMenu : UnityEngine.MonoBehaviour
                 audio.PlayOneShot(clickAudio, 1.0F);
             }
             
-            fullscreen = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 70), UnityEngine.Screen.height / 2 + offsetY, 140f, 25f), fullscreen, "Fullscreen", new UnityEngine.GUIStyle(guiStyle));
+            fullscreen = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 70, UnityEngine.Screen.height / 2 + offsetY, 140f, 25f), fullscreen, "Fullscreen", new UnityEngine.GUIStyle(guiStyle));
             // Fullscreen is applied on every frame the toggle is drawn. The resolution changes
             // only when APPLY is pressed.
             UnityEngine.Screen.fullScreen = fullscreen;
             
-            if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 125), UnityEngine.Screen.height / 2 + offsetY * 2, 25f, 25f), string.Empty, new UnityEngine.GUIStyle("Back")))
+            if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 125, UnityEngine.Screen.height / 2 + offsetY * 2, 25f, 25f), string.Empty, new UnityEngine.GUIStyle("Back")))
             {
                 // The arrows keep selectedRes within 0..Count-1, so resolutions[selectedRes] below
                 // stays in range. The index starts at 0, the first mode the display reports.
@@ -350,23 +342,23 @@ public class MainMenu : UnityEngine.MonoBehaviour
                 audio.PlayOneShot(clickAudio, 1.0F);
             }
             
-            UnityEngine.GUI.Label(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 65), UnityEngine.Screen.height / 2 + 130, 130f, 30f), "Music Volume", new UnityEngine.GUIStyle("UpgradeCosts"));
+            UnityEngine.GUI.Label(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 65, UnityEngine.Screen.height / 2 + 130, 130f, 30f), "Music Volume", new UnityEngine.GUIStyle("UpgradeCosts"));
             // The scrollbar has a thumb size of 0 and a range of 0..1, which matches the volume
             // range.
-            musicAudioValue = UnityEngine.GUI.HorizontalScrollbar(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 65), UnityEngine.Screen.height / 2 + 150, 130f, 15f), musicAudioValue, 0.0f, 0.0f, 1.0f);
-            toggleVsync = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 125), UnityEngine.Screen.height / 2 + 180, 70f, 20f), toggleVsync, "VSync");
-            toggleAntiAliasing = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 + 15), UnityEngine.Screen.height / 2 + 180, 120f, 20f), toggleAntiAliasing, "Anti-Aliasing");
-            toggleMotionBlur = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 125), UnityEngine.Screen.height / 2 + 210, 80f, 20f), toggleMotionBlur, "MotionBlur");
-            toggleVignetting = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 + 15), UnityEngine.Screen.height / 2 + 210, 80f, 20f), toggleVignetting, "Vignetting");
-            toggleRealtimeLighting = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 125), UnityEngine.Screen.height / 2 + 240, 123f, 20f), toggleRealtimeLighting, "Realtime Lighting");
-            highResTextures = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 + 15), UnityEngine.Screen.height / 2 + 240, 123f, 20f), highResTextures, "Aniso Textures");
-            toggleLensFlare = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 125), UnityEngine.Screen.height / 2 + 270, 100f, 20f), toggleLensFlare, "Lense Flare");
-            toggleMouseInvert = UnityEngine.GUI.Toggle(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 + 15), UnityEngine.Screen.height / 2 + 270, 100f, 20f), toggleMouseInvert, "Invert Mouse");
+            musicAudioValue = UnityEngine.GUI.HorizontalScrollbar(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 65, UnityEngine.Screen.height / 2 + 150, 130f, 15f), musicAudioValue, 0.0f, 0.0f, 1.0f);
+            toggleVsync = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 125, UnityEngine.Screen.height / 2 + 180, 70f, 20f), toggleVsync, "VSync");
+            toggleAntiAliasing = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 + 15, UnityEngine.Screen.height / 2 + 180, 120f, 20f), toggleAntiAliasing, "Anti-Aliasing");
+            toggleMotionBlur = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 125, UnityEngine.Screen.height / 2 + 210, 80f, 20f), toggleMotionBlur, "MotionBlur");
+            toggleVignetting = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 + 15, UnityEngine.Screen.height / 2 + 210, 80f, 20f), toggleVignetting, "Vignetting");
+            toggleRealtimeLighting = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 125, UnityEngine.Screen.height / 2 + 240, 123f, 20f), toggleRealtimeLighting, "Realtime Lighting");
+            highResTextures = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 + 15, UnityEngine.Screen.height / 2 + 240, 123f, 20f), highResTextures, "Aniso Textures");
+            toggleLensFlare = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 125, UnityEngine.Screen.height / 2 + 270, 100f, 20f), toggleLensFlare, "Lense Flare");
+            toggleMouseInvert = UnityEngine.GUI.Toggle(new UnityEngine.Rect(UnityEngine.Screen.width / 2 + 15, UnityEngine.Screen.height / 2 + 270, 100f, 20f), toggleMouseInvert, "Invert Mouse");
         }
         
         if (selectedMenu == menuWindows.Credits)
         {
-            if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.Escape) || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
+            if (UnityEngine.Input.GetKey(UnityEngine.KeyCode.Escape) || UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
             {
                 selectedMenu = menuWindows.Main;
                 audio.PlayOneShot(clickAudio, 1.0F);
@@ -382,7 +374,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
         
         if (selectedMenu == menuWindows.Survival)
         {
-            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
+            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
             {
                 selectedMenu = menuWindows.Difficulty;
                 audio.PlayOneShot(clickAudio, 1.0F);
@@ -428,7 +420,7 @@ public class MainMenu : UnityEngine.MonoBehaviour
         
         if (selectedMenu == menuWindows.Difficulty)
         {
-            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width / 2 - 100), UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
+            if (EscapePressed() || UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2, 200f, 25f), "BACK", new UnityEngine.GUIStyle(guiStyle)))
             {
                 selectedMenu = menuWindows.Missions;
                 audio.PlayOneShot(clickAudio, 1.0F);
@@ -438,28 +430,28 @@ public class MainMenu : UnityEngine.MonoBehaviour
             {
                 // Difficulty is stored as a float from 4 for HARD down to 1 for NOOB, under
                 // "CurrentDifficulty".
-                UnityEngine.PlayerPrefs.SetFloat("CurrentDifficulty", (float) 4);
+                UnityEngine.PlayerPrefs.SetFloat("CurrentDifficulty", 4);
                 selectedMenu = menuWindows.Survival;
                 audio.PlayOneShot(clickAudio, 1.0F);
             }
             
             if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2 + offsetY * 2, 200f, 25f), "MEDIUM", new UnityEngine.GUIStyle(guiStyle)))
             {
-                UnityEngine.PlayerPrefs.SetFloat("CurrentDifficulty", (float) 3);
+                UnityEngine.PlayerPrefs.SetFloat("CurrentDifficulty", 3);
                 selectedMenu = menuWindows.Survival;
                 audio.PlayOneShot(clickAudio, 1.0F);
             }
             
             if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2 + offsetY * 3, 200f, 25f), "EASY", new UnityEngine.GUIStyle(guiStyle)))
             {
-                UnityEngine.PlayerPrefs.SetFloat("CurrentDifficulty", (float) 2);
+                UnityEngine.PlayerPrefs.SetFloat("CurrentDifficulty", 2);
                 selectedMenu = menuWindows.Survival;
                 audio.PlayOneShot(clickAudio, 1.0F);
             }
             
             if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width / 2 - 100, UnityEngine.Screen.height / 2 + offsetY * 4, 200f, 25f), "NOOB", new UnityEngine.GUIStyle(guiStyle)))
             {
-                UnityEngine.PlayerPrefs.SetFloat("CurrentDifficulty", (float) 1);
+                UnityEngine.PlayerPrefs.SetFloat("CurrentDifficulty", 1);
                 selectedMenu = menuWindows.Survival;
                 audio.PlayOneShot(clickAudio, 1.0F);
             }

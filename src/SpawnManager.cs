@@ -40,11 +40,11 @@ public class SpawnManager : UnityEngine.MonoBehaviour{
 	
 	public System.Collections.IEnumerator Start() {
 		seconds = nextWaveTime;
-		if ((bool)UnityEngine.GameObject.Find("_GameManager")) {
+		if (UnityEngine.GameObject.Find("_GameManager")) {
 			GameManager = UnityEngine.GameObject.Find("_GameManager").GetComponent("GameManager");
 		}
 		achievementManagerScript = ((AchievementManagerScript)(UnityEngine.GameObject.Find("_AchievementManager").GetComponent(typeof(AchievementManagerScript))));
-		if ((bool)UnityEngine.GameObject.FindWithTag("Player")) {
+		if (UnityEngine.GameObject.FindWithTag("Player")) {
 			player = UnityEngine.GameObject.FindWithTag("Player");
 		}
 		difficulty = UnityEngine.PlayerPrefs.GetFloat("CurrentDifficulty");
@@ -136,8 +136,8 @@ public class SpawnManager : UnityEngine.MonoBehaviour{
 		}
 		// The int cast truncates, so at normal frame rates the font shrinks by a whole point every
 		// frame until it reaches 25.
-		if (((bool)guitextCurrent) && ((UnityEngine.GUIText)((UnityEngine.GUIText)(guitextCurrent.GetComponent(typeof(UnityEngine.GUIText))))).fontSize > 25) {
-			((UnityEngine.GUIText)((UnityEngine.GUIText)(guitextCurrent.GetComponent(typeof(UnityEngine.GUIText))))).fontSize = (int)(((UnityEngine.GUIText)((UnityEngine.GUIText)(guitextCurrent.GetComponent(typeof(UnityEngine.GUIText))))).fontSize - ((25 * UnityEngine.Time.deltaTime) * 2));
+		if (guitextCurrent && ((UnityEngine.GUIText)guitextCurrent.GetComponent(typeof(UnityEngine.GUIText))).fontSize > 25) {
+			((UnityEngine.GUIText)guitextCurrent.GetComponent(typeof(UnityEngine.GUIText))).fontSize = (int)(((UnityEngine.GUIText)guitextCurrent.GetComponent(typeof(UnityEngine.GUIText))).fontSize - ((25 * UnityEngine.Time.deltaTime) * 2));
 		}
 		if (!((UnityEngine.Time.time - timeTillNextRound) <= nextWaveTime)) {
 			// Outside the countdown window, seconds is held at the full wait so the next countdown
@@ -166,9 +166,9 @@ public class SpawnManager : UnityEngine.MonoBehaviour{
 		// GUIText positions are viewport fractions, so this is near the screen centre.
 		clone = ((UnityEngine.Transform)(UnityEngine.Object.Instantiate(guitext, new UnityEngine.Vector3(0.5099999f, 0.6594343f, 0), transform.rotation)));
 		guitextCurrent = clone;
-		((UnityEngine.GUIText)((UnityEngine.GUIText)(clone.GetComponent(typeof(UnityEngine.GUIText))))).fontSize = 100;
-		((UnityEngine.GUIText)((UnityEngine.GUIText)(clone.GetComponent(typeof(UnityEngine.GUIText))))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Wave ", (object)wave), " Cleared");
-		StartCoroutine_Auto(Fade.use.Alpha(((UnityEngine.GUIText)((UnityEngine.GUIText)(clone.GetComponent(typeof(UnityEngine.GUIText))))).material, 1f, -2f, 5f));
+		((UnityEngine.GUIText)clone.GetComponent(typeof(UnityEngine.GUIText))).fontSize = 100;
+		((UnityEngine.GUIText)clone.GetComponent(typeof(UnityEngine.GUIText))).text = Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("Wave ", (object)wave), " Cleared");
+		StartCoroutine_Auto(Fade.use.Alpha(((UnityEngine.GUIText)clone.GetComponent(typeof(UnityEngine.GUIText))).material, 1f, -2f, 5f));
 	}
 	
 	public System.Collections.IEnumerator nextWave() {
@@ -244,23 +244,19 @@ public class SpawnManager : UnityEngine.MonoBehaviour{
 		if (((enemysLeft < maxEnemiesOnScreen) && (enemySpawnedCount < maxEnemyCount)) && (enemysLeft < maxEnemyCount)) {
 			enemySpawnedCount++;
 			if (!(enemyToSpawn == null)) {
-				{
-					Enemy = ((UnityEngine.GameObject)(UnityEngine.Object.Instantiate(RandSpawn(), spawnLocation.transform.position, UnityEngine.Quaternion.identity))) as UnityEngine.GameObject;
-				}
+				Enemy = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(RandSpawn(), spawnLocation.transform.position, UnityEngine.Quaternion.identity);
 			}
-			{
-				Enemy.transform.parent = transform;
-			}
-			if ((bool)Enemy.GetComponent("AiSlicer")) {
+			Enemy.transform.parent = transform;
+			if (Enemy.GetComponent("AiSlicer")) {
 				// Per-type scaling: at 150 health a Slicer gets about 111 and a Dasher about 65.
 				Boo.Lang.Runtime.RuntimeServices.SetProperty(Enemy.GetComponent("AiSlicer"), "hitPoints", enemyToSpawnHealth / 1.35f);
 				Boo.Lang.Runtime.RuntimeServices.SetProperty(Enemy.GetComponent("AiSlicer"), "sprintChance", sprintChance);
 			}
-			if ((bool)Enemy.GetComponent("AiZapper_Attack")) {
+			if (Enemy.GetComponent("AiZapper_Attack")) {
 				Boo.Lang.Runtime.RuntimeServices.SetProperty(Enemy.GetComponent("AiZapper_Attack"), "hitPoints", enemyToSpawnHealth);
 				Boo.Lang.Runtime.RuntimeServices.SetProperty(Enemy.GetComponent("AiZapper_Attack"), "maximumHitPoints", enemyToSpawnHealth);
 			}
-			if ((bool)Enemy.GetComponent("AiDasher")) {
+			if (Enemy.GetComponent("AiDasher")) {
 				 Boo.Lang.Runtime.RuntimeServices.SetProperty(Enemy.GetComponent("AiDasher"), "hitPoints", enemyToSpawnHealth / 2.3f);
 			}
 			// Only the last enemyWaypointcounter spawns of a wave are tracked for on-screen

@@ -49,7 +49,7 @@ public class AiTank : MonoBehaviour
 		Player = GameObject.FindWithTag("Player");
 		// attackRate is randomised once per tank, to between 1 and 1.5 times the inspector value.
 		attackRate = UnityEngine.Random.Range(attackRate, attackRate * 1.5F);
-		if ((UnityEngine.Object)damageShieldParticle)
+		if (damageShieldParticle)
 			damageShieldParticle.SetActive(false);
 		if (spawner)
 			transform.localScale = new Vector3(0.1F, 0.1F, 0.1F);
@@ -99,7 +99,7 @@ public class AiTank : MonoBehaviour
 						((NavMeshAgent)GetComponent(typeof(NavMeshAgent))).stoppingDistance = 3;
 						// Close-range attacks also wait until more than 1 second has passed since
 						// the last hit.
-						if ((UnityEngine.Object)(NavMeshAgent)GetComponent(typeof(NavMeshAgent)) && attackReady && !((Time.time - lastHit) <= 1))
+						if (GetComponent(typeof(NavMeshAgent)) && attackReady && !((Time.time - lastHit) <= 1))
 						{
 							// Cleared before the coroutine starts, because Charge runs every frame
 							// and would otherwise start a second Attack while the first is still
@@ -143,11 +143,10 @@ public class AiTank : MonoBehaviour
 	public bool CanSeePlayer()
 	{
 		RaycastHit hit = default(RaycastHit);
-		Vector3 distance = Target.transform.position - transform.position;
-		float distancePlayer = UnityEngine.Vector3.Distance(transform.position, Target.transform.position);
+		Vector3 direction = Target.transform.position - transform.position;
 		// An angle is always under 180 unless the player is directly behind, so sight mostly
 		// depends on the 35 unit raycast hitting the player first.
-		if (UnityEngine.Vector3.Angle(distance, transform.forward) < 180 && Physics.Raycast(transform.position, distance, out hit, (float)35) && hit.transform.tag == "Player")
+		if (UnityEngine.Vector3.Angle(direction, transform.forward) < 180 && Physics.Raycast(transform.position, direction, out hit, 35) && hit.transform.tag == "Player")
 		{
 			Debug.DrawLine(transform.position, hit.point);
 			return true;
@@ -162,22 +161,21 @@ public class AiTank : MonoBehaviour
 		shootPos.LookAt(Target.transform.position);
 		Vector3 direction = UnityEngine.Vector3.Slerp(shootPos.TransformDirection(UnityEngine.Vector3.forward), UnityEngine.Random.onUnitSphere, inacuracy);
 		RaycastHit hit = default(RaycastHit);
-		GameObject bullet = (GameObject)Instantiate(projectile, shootPos.position, shootPos.rotation) as GameObject;
-		if (Physics.Raycast(shootPos.position, direction, out hit, (float)50))
+		GameObject bullet = (GameObject)Instantiate(projectile, shootPos.position, shootPos.rotation);
+		if (Physics.Raycast(shootPos.position, direction, out hit, 50))
 		{
-			Vector3 contact = hit.point;
-			Quaternion rotation1 = Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
+			Quaternion surfaceRotation = Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
 			// lifeTime is set to hit distance divided by bullet speed, so the bullet vanishes at
 			// the impact point. For example, 20 units at speed 40 gives 0.5 seconds.
 			RuntimeServices.SetProperty(bullet.GetComponent("SimpleBullet"), "lifeTime", RuntimeServices.InvokeBinaryOperator("op_Division", hit.distance, UnityRuntimeServices.GetProperty(bullet.GetComponent("SimpleBullet"), "speed")));
 			audio.PlayOneShot(attackSound);
-			if ((UnityEngine.TrackedReference)animation["Attack"])
+			if (animation["Attack"])
 				animation.CrossFade("Attack", 0.1F);
-			if ((UnityEngine.Object)bullet)
+			if (bullet)
 				yield return new WaitForSeconds(RuntimeServices.UnboxSingle(UnityRuntimeServices.GetProperty(bullet.GetComponent("SimpleBullet"), "lifeTime")));
 			if (hit.collider.transform.CompareTag("Player"))
 			{
-				Instantiate(BloodEmitter, hit.point + hit.normal * 0.001F, rotation1);
+				Instantiate(BloodEmitter, hit.point + hit.normal * 0.001F, surfaceRotation);
 				hit.collider.SendMessageUpwards("ApplyDamage", damage, SendMessageOptions.DontRequireReceiver);
 			}
 		}
@@ -199,7 +197,7 @@ public class AiTank : MonoBehaviour
 			return;
 		// The 0.25, 1, 2 and 5 second windows count from the moment the hit landed.
 		lastHit = Time.time;
-		if ((UnityEngine.Object)damageShieldParticle && damageShieldParticle.activeSelf == false)
+		if (damageShieldParticle && damageShieldParticle.activeSelf == false)
 			damageShieldParticle.SetActive(true);
 		randomMovement = UnityEngine.Random.insideUnitSphere * 10 + transform.position;
 		((NavMeshAgent)GetComponent(typeof(NavMeshAgent))).destination = randomMovement;
@@ -207,24 +205,24 @@ public class AiTank : MonoBehaviour
 		// This compares against hit points after subtraction. From 150, a 40 damage hit leaves
 		// 110, and 40 is more than 36.7, so the tank flinches and may splat blood.
 		if (!(damage <= (hitPoints / 3)))
-			if ((UnityEngine.TrackedReference)animation["Take Damage"])
+			if (animation["Take Damage"])
 			{
 				RaycastHit hit = new RaycastHit();
 				int layerMask = 17;
-				if ((UnityEngine.Object)bloodSplatter)
+				if (bloodSplatter)
 				{
-					if (Physics.Raycast(transform.position, UnityEngine.Vector3.down, out hit, (float)4, layerMask))
+					if (Physics.Raycast(transform.position, UnityEngine.Vector3.down, out hit, 4, layerMask))
 					{
 						float scale = UnityEngine.Random.Range(0.7F, 1.4F);
 						if (!hit.collider.transform.CompareTag("Player") && !hit.collider.transform.CompareTag("Tower") && !hit.collider.transform.CompareTag("Enemy") && !hit.collider.transform.CompareTag("HeadShot"))
 						{
-							Quaternion rotation1 = Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
-							GameObject splat1 = (GameObject)Instantiate(bloodSplatter, hit.point + hit.normal * 0.03F, rotation1);
+							Quaternion surfaceRotation = Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
+							GameObject splat = (GameObject)Instantiate(bloodSplatter, hit.point + hit.normal * 0.03F, surfaceRotation);
 							int rotation = UnityEngine.Random.Range(0, 360);
-							Vector3 eulerAngles = splat1.transform.eulerAngles;
+							Vector3 eulerAngles = splat.transform.eulerAngles;
 							eulerAngles.y = rotation;
-							splat1.transform.eulerAngles = eulerAngles;
-							splat1.transform.localScale = new Vector3(scale, scale, scale);
+							splat.transform.eulerAngles = eulerAngles;
+							splat.transform.localScale = new Vector3(scale, scale, scale);
 						}
 					}
 				}
@@ -233,7 +231,7 @@ public class AiTank : MonoBehaviour
 				if (UnityEngine.Random.Range(0, 100) < 50)
 					animation.CrossFade("Take Damage", 0.15F);
 				else
-					if ((UnityEngine.TrackedReference)animation["Take Damage2"])
+					if (animation["Take Damage2"])
 						animation.CrossFade("Take Damage2", 0.15F);
 			}
 		((NavMeshAgent)GetComponent(typeof(NavMeshAgent))).speed = 2;
@@ -254,20 +252,20 @@ public class AiTank : MonoBehaviour
 		int randomprize = UnityEngine.Random.Range(0, 100);
 		RaycastHit hit = new RaycastHit();
 		int layerMask = 17;
-		if ((UnityEngine.Object)bloodSplatter)
+		if (bloodSplatter)
 		{
-			if (Physics.Raycast(transform.position, UnityEngine.Vector3.down, out hit, (float)4, layerMask))
+			if (Physics.Raycast(transform.position, UnityEngine.Vector3.down, out hit, 4, layerMask))
 			{
 				float scale = UnityEngine.Random.Range(0.7F, 1.4F);
 				if (!hit.collider.transform.CompareTag("Player") && !hit.collider.transform.CompareTag("Tower") && !hit.collider.transform.CompareTag("Enemy") && !hit.collider.transform.CompareTag("HeadShot"))
 				{
-					Quaternion rotation1 = Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
-					GameObject splat1 = (GameObject)Instantiate(bloodSplatter, hit.point + hit.normal * 0.05F, rotation1);
+					Quaternion surfaceRotation = Quaternion.FromToRotation(UnityEngine.Vector3.up, hit.normal);
+					GameObject splat = (GameObject)Instantiate(bloodSplatter, hit.point + hit.normal * 0.05F, surfaceRotation);
 					int rotation = UnityEngine.Random.Range(0, 360);
-					Vector3 eulerAngles = splat1.transform.eulerAngles;
+					Vector3 eulerAngles = splat.transform.eulerAngles;
 					eulerAngles.y = rotation;
-					splat1.transform.eulerAngles = eulerAngles;
-					splat1.transform.localScale = new Vector3(scale, scale, scale);
+					splat.transform.eulerAngles = eulerAngles;
+					splat.transform.localScale = new Vector3(scale, scale, scale);
 				}
 			}
 		}
@@ -277,7 +275,7 @@ public class AiTank : MonoBehaviour
 			RuntimeServices.SetProperty(Player.GetComponent("AchievementStats"), "Experiance", RuntimeServices.InvokeBinaryOperator("op_Addition", UnityRuntimeServices.GetProperty(Player.GetComponent("AchievementStats"), "Experiance"), xpReward));
 			UnityRuntimeServices.Invoke(Player.GetComponent("AchievementStats"), "addKill", new object[] { "Player" }, typeof(MonoBehaviour));
 			// Range(0, 100) returns 0 to 99, so the prize drops in 1 of 100 player kills.
-			if ((UnityEngine.Object)specialPrize && randomprize < 1)
+			if (specialPrize && randomprize < 1)
 			{
 				Transform brokentankprize = (Transform)Instantiate(specialPrize, transform.position, transform.rotation);
 				CopyTransformsRecurse(transform, brokentankprize);
@@ -294,15 +292,15 @@ public class AiTank : MonoBehaviour
 		// sound and wreck below.
 		Destroy(gameObject);
 		Transform head = null;
-		if ((UnityEngine.Object)dieSound)
+		if (dieSound)
 		{
 			AudioSource.PlayClipAtPoint(dieSound, transform.position);
 		}
-		if ((UnityEngine.Object)deadReplacement)
+		if (deadReplacement)
 		{
 			Transform deadBody = (Transform)Instantiate(deadReplacement, transform.position, transform.rotation);
 			deadBody.localScale = new Vector3(randomScale, randomScale, randomScale);
-			if (!string.IsNullOrEmpty(headLocation) && killer == "Player" && (UnityEngine.Object)deadBody.Find(headLocation))
+			if (!string.IsNullOrEmpty(headLocation) && killer == "Player" && deadBody.Find(headLocation))
 			{
 				head = deadBody.Find(headLocation);
 				Vector3 headforce = head.transform.position - Player.transform.position;
@@ -339,18 +337,5 @@ public class AiTank : MonoBehaviour
 				CopyTransformsRecurse(curSrc, child);
 			}
 		}
-	}
-	/// <summary>
-	/// Sets the same defaults as the field initialisers.
-	/// </summary>
-	public AiTank()
-	{
-		attackRate = 1;
-		damage = 10;
-		attackRange = 2;
-		Speed = 3;
-		hitPoints = 150.0F;
-		attackReady = true;
-		inacuracy = 0.01F;
 	}
 }

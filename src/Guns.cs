@@ -283,9 +283,9 @@ public class Guns : MonoBehaviour {
 				var surfaceRot = Quaternion.FromToRotation(Vector3.up, hit.normal);
 				
 				if(bulletLaserRenderer1){
-					GameObject bullet1 = ObjectPoolManager.CreatePooled(bulletLaserRenderer1,BulletSpawn.transform.position,BulletSpawn.transform.rotation) as GameObject;
-					((LineRenderer)bullet1.GetComponent(typeof(LineRenderer))).SetPosition(0, BulletSpawn.transform.position);
-					((LineRenderer)bullet1.GetComponent(typeof(LineRenderer))).SetPosition(1, hit.point + (hit.normal * 0.001f));
+					GameObject laserLine = ObjectPoolManager.CreatePooled(bulletLaserRenderer1,BulletSpawn.transform.position,BulletSpawn.transform.rotation) as GameObject;
+					((LineRenderer)laserLine.GetComponent(typeof(LineRenderer))).SetPosition(0, BulletSpawn.transform.position);
+					((LineRenderer)laserLine.GetComponent(typeof(LineRenderer))).SetPosition(1, hit.point + (hit.normal * 0.001f));
 				}
 				
 				BulletSpawn.transform.LookAt(hitPoint);
@@ -294,7 +294,7 @@ public class Guns : MonoBehaviour {
 					bullet.GetComponent<SimpleBullet>().speed = bulletSpeed;
 					// The lifetime is set so the visual bullet dies on reaching the hit point.
 					// Example: 40 m at speed 80 lives 0.5 s.
-					bullet.GetComponent<SimpleBullet>().lifeTime = bullet.GetComponent<SimpleBullet>().lifeTime = hit.distance / bullet.GetComponent<SimpleBullet>().speed;
+					bullet.GetComponent<SimpleBullet>().lifeTime = hit.distance / bullet.GetComponent<SimpleBullet>().speed;
 					//Delay the impact until the bullet arrives, or by the multishot rate
 					if(multiShot)yield return new WaitForSeconds(multiShotFireRate);
 					else yield return new WaitForSeconds(bullet.GetComponent<SimpleBullet>().lifeTime);
@@ -353,9 +353,9 @@ public class Guns : MonoBehaviour {
 					bullet.GetComponent<SimpleBullet>().lifeTime = 5; //Time it for 5 seconds
 				}
 				if(bulletLaserRenderer1){
-					GameObject bullet1 = ObjectPoolManager.CreatePooled(bulletLaserRenderer1,BulletSpawn.transform.position,BulletSpawn.transform.rotation) as GameObject;
-					((LineRenderer)bullet1.GetComponent(typeof(LineRenderer))).SetPosition(0, BulletSpawn.transform.position);
-					((LineRenderer)bullet1.GetComponent(typeof(LineRenderer))).SetPosition(1, BulletSpawn.transform.position + (playerCam.transform.forward * 200));
+					GameObject laserLine = ObjectPoolManager.CreatePooled(bulletLaserRenderer1,BulletSpawn.transform.position,BulletSpawn.transform.rotation) as GameObject;
+					((LineRenderer)laserLine.GetComponent(typeof(LineRenderer))).SetPosition(0, BulletSpawn.transform.position);
+					((LineRenderer)laserLine.GetComponent(typeof(LineRenderer))).SetPosition(1, BulletSpawn.transform.position + (playerCam.transform.forward * 200));
 				}
 			}
 		}
@@ -476,7 +476,6 @@ public class Guns : MonoBehaviour {
 	public virtual IEnumerator CameraShake (float _shakeDistance){
 		if(!playerCam)yield break;
 	
-		var player2 = playerCam;
 		var hitTime = Time.time;
 		var originalPosition = 0.0f;
 		
@@ -485,12 +484,11 @@ public class Guns : MonoBehaviour {
 		// and loops forever.
 		for(var shake = numberOfShakes; shake != 0; ){	
 			var timer = (Time.time - hitTime)*shakeSpeed;
-			var forward = originalPosition + Mathf.Sin(timer)*_shakeDistance;
-			var tempRotation = player2.transform.localRotation;
+			var tempRotation = playerCam.transform.localRotation;
 			// This writes the raw quaternion y component, not an angle, so the amplitudes are
 			// tiny, like 0.003.
-			tempRotation.y = forward;
-			player2.transform.localRotation = tempRotation;
+			tempRotation.y = originalPosition + Mathf.Sin(timer)*_shakeDistance;
+			playerCam.transform.localRotation = tempRotation;
 			
 			if(timer > Mathf.PI*2){
 				hitTime = Time.time;
@@ -499,10 +497,9 @@ public class Guns : MonoBehaviour {
 				}
 			yield return null;
 		}	
-		var b= originalPosition;
-		var tempRotation1 = playerCam.transform.localRotation;
+		var restRotation = playerCam.transform.localRotation;
 		// On exit y is reset to 0, not to its value before the shake.
-		tempRotation1.y = b;
-		playerCam.transform.localRotation = tempRotation1;
+		restRotation.y = originalPosition;
+		playerCam.transform.localRotation = restRotation;
 	}
 }

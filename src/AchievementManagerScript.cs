@@ -415,6 +415,6 @@ public class AchievementManagerScript : MonoBehaviour {
 		inset.height = 256; 
 		image.pixelInset = inset;
 		
-		RewardScript script = (RewardScript) achievementObj.AddComponent(typeof(RewardScript));
+		achievementObj.AddComponent(typeof(RewardScript));
 	}
 }

@@ -317,7 +317,6 @@ public class AiZapper : MonoBehaviour {
 		//check to see if we property hit anything
 		if (Physics.Raycast(shootPos.position,direction, out hit,35.0f,~(1<<12))) { //12 see through
 			// Compute the rotation the bullet hole will have matching the hit surface normal.
-			Vector3 contact=hit.point;
 			// This rotation is also used for the impact effect below, which only a hit spawns.
 			rotation=Quaternion.FromToRotation(Vector3.up, hit.normal);
 			//easier way to position bullets for things that move since we find distance and then we find where we hit the object to explode the bullet where it hit

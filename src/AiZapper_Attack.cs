@@ -61,8 +61,8 @@ public class AiZapper_Attack : MonoBehaviour
     {
         // Speed is measured from how far the transform moved since the previous call, 0.05 s ago,
         // and passed on to any SetSpeed receivers.
-        Vector3 distance = (transform.position - previousPosition);
-        float speed = (distance.magnitude / 0.05f);
+        Vector3 moved = (transform.position - previousPosition);
+        float speed = (moved.magnitude / 0.05f);
         previousPosition = transform.position;
         float dist = Vector3.Distance(Target.position, transform.position);
 
@@ -81,14 +81,14 @@ public class AiZapper_Attack : MonoBehaviour
             RotateTowardsYOnly(Target.transform.position);
 
             // Decide if we want to strafe left or right
-            Vector3 target = transform.InverseTransformPoint(randomMovement);
+            Vector3 localDestination = transform.InverseTransformPoint(randomMovement);
             if (!(Vector3.Angle(randomMovement - transform.position, transform.forward) <= 30))
             {
-                if (target.x < 0)
+                if (localDestination.x < 0)
                 {
                     GetComponent<AIAnimation>().animationWalk = "StrafeL";
                 }
-                else if (target.x > 0)
+                else if (localDestination.x > 0)
                 {
                     GetComponent<AIAnimation>().animationWalk = "Strafe";
                 }
@@ -241,8 +241,6 @@ public class AiZapper_Attack : MonoBehaviour
 
         if (Physics.Raycast(shootPos.position, direction, out hit, 35))
         {
-            Vector3 contact = hit.point;
-
             rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
 
             // Only hits further than 5 units enter this branch.
@@ -254,7 +252,7 @@ public class AiZapper_Attack : MonoBehaviour
                     // Example: a hit 20 units away with a speed of 40 gives a lifetime of 0.5 s.
                     // The wait below lets the damage land when the bullet arrives.
                     bullet.GetComponent<SimpleBullet>().lifeTime = hit.distance / bullet.GetComponent<SimpleBullet>().speed;
-                    yield return new WaitForSeconds((float)bullet.GetComponent<SimpleBullet>().lifeTime);
+                    yield return new WaitForSeconds(bullet.GetComponent<SimpleBullet>().lifeTime);
                 }
 
                 //deales damage to the target

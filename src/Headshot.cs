@@ -19,7 +19,7 @@ public class Headshot : MonoBehaviour
 	{
 		for (Transform t = transform.parent; t != null; t = t.parent)
 			foreach (string ai in aiScripts)
-				if ((bool)t.GetComponent(ai))
+				if (t.GetComponent(ai))
 				{
 					Boo.Lang.Runtime.RuntimeServices.SetProperty(t.GetComponent(ai), "headShotForce", force);
 					Boo.Lang.Runtime.RuntimeServices.SetProperty(t.GetComponent(ai), "headshotted", true);

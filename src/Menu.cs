@@ -463,8 +463,8 @@ public class Menu : MonoBehaviour
             PlayerPrefs.SetFloat("aimAssist", 1);
         else
             PlayerPrefs.SetFloat("aimAssist", 0);
-        PlayerPrefs.SetFloat("MasterVolume", (float)SoundFxVolume);
-        PlayerPrefs.SetFloat("MusicVolume", (float)musicAudioValue);
+        PlayerPrefs.SetFloat("MasterVolume", SoundFxVolume);
+        PlayerPrefs.SetFloat("MusicVolume", musicAudioValue);
 
         if (toggleRealtimeLighting)
             PlayerPrefs.SetFloat("toggleRealtimeLighting", 1);
@@ -539,8 +539,8 @@ public class Menu : MonoBehaviour
         if (PlayerPrefs.HasKey("MusicVolume"))
             musicAudioValue = PlayerPrefs.GetFloat("MusicVolume");
         else { // default each music source to the musicAudioValue
-            foreach (GameObject it1 in musicSource) // foreach music source...
-                musicAudioValue = it1.GetComponent<AudioSource>().volume;
+            foreach (GameObject it in musicSource) // foreach music source...
+                musicAudioValue = it.GetComponent<AudioSource>().volume;
         }
 
         foreach (GameObject it in musicSource){ // foreach music source...
@@ -676,9 +676,9 @@ public class Menu : MonoBehaviour
     // function that fades the music in
     public virtual IEnumerator FadeInSound(){
         // Stopping before playing restarts each track from its start.
-        foreach (GameObject it1 in musicSource){ // for each music source in array
-            it1.audio.Stop(); // restart that music
-            it1.audio.Play(); // play music
+        foreach (GameObject it in musicSource){ // for each music source in array
+            it.audio.Stop(); // restart that music
+            it.audio.Play(); // play music
         }
 
         float _music = 0; // music value starts at 0 volume

@@ -143,13 +143,10 @@ public class MouseLook : MonoBehaviour
         {
             Vector3 direction = this.transform.TransformDirection(Vector3.forward);
             RaycastHit hit = default(RaycastHit);
-            Vector3 origin = this.transform.position;
-            Vector3 direction2 = direction;
-            float distance = 100;
             // The ray reaches only the layers in this mask, out to 100 units.
             int layerMask = 4096;
 
-            if (Physics.Raycast(origin, direction2, out hit, distance, layerMask))
+            if (Physics.Raycast(this.transform.position, direction, out hit, 100, layerMask))
             {
                 if (hit.collider.transform.CompareTag("Enemy") || hit.collider.transform.CompareTag("HeadShot") || hit.collider.transform.CompareTag("EnemyBodypart"))
                 {

@@ -11,18 +11,18 @@ public class Boundaries : MonoBehaviour {
 		// The last post in a chain has no next post and is only hidden.
 		if (go_next_fence_post != null) 
 		{
-			GameObject NewObj;
+			GameObject wallPiece;
 			float length = 0.0f;
-			float a;
-			float b;
+			float bottom;
+			float top;
 			// Vertical extents of this post and the next, from centre y and half the y scale.
-			float z1 = transform.position.y - transform.localScale.y/2;
-			float z2 = transform.position.y + transform.localScale.y/2;
-			float x1 = go_next_fence_post.transform.position.y - go_next_fence_post.transform.localScale.y/2;
-			float x2 = go_next_fence_post.transform.position.y + go_next_fence_post.transform.localScale.y/2;
+			float postBottom = transform.position.y - transform.localScale.y/2;
+			float postTop = transform.position.y + transform.localScale.y/2;
+			float nextBottom = go_next_fence_post.transform.position.y - go_next_fence_post.transform.localScale.y/2;
+			float nextTop = go_next_fence_post.transform.position.y + go_next_fence_post.transform.localScale.y/2;
 			
-			if (z1 >= x1) a = x1; else a = z1;            // find smallest starting position
-			if (z2 >= x2) b = z2; else b = x2;            // find biggest ending position
+			if (postBottom >= nextBottom) bottom = nextBottom; else bottom = postBottom;            // find smallest starting position
+			if (postTop >= nextTop) top = postTop; else top = nextTop;            // find biggest ending position
 			
 			var A = new Vector3(transform.position.x, 0, transform.position.z);
 			var B = new Vector3(go_next_fence_post.transform.position.x, 0, go_next_fence_post.transform.position.z);
@@ -44,25 +44,25 @@ public class Boundaries : MonoBehaviour {
 			rotation.eulerAngles = euler;
 			transform.rotation = rotation;
 			
-			NewObj = GameObject.CreatePrimitive(PrimitiveType.Cube);
-			NewObj.name = "wall_piece";
+			wallPiece = GameObject.CreatePrimitive(PrimitiveType.Cube);
+			wallPiece.name = "wall_piece";
 			
-			NewObj.transform.position = transform.position;
-			NewObj.transform.rotation = transform.rotation;
+			wallPiece.transform.position = transform.position;
+			wallPiece.transform.rotation = transform.rotation;
 			
-			NewObj.transform.localScale = new Vector3(0.1f, NewObj.transform.localScale.y, NewObj.transform.localScale.z);
+			wallPiece.transform.localScale = new Vector3(0.1f, wallPiece.transform.localScale.y, wallPiece.transform.localScale.z);
 			// Height spans both posts, so spans 0 to 2 and 1 to 3 give 3. Local z now faces the
 			// next post and takes the length.
-			NewObj.transform.localScale = new Vector3(NewObj.transform.localScale.x, Mathf.Abs(b-a), NewObj.transform.localScale.z);
-			NewObj.transform.localScale = new Vector3(NewObj.transform.localScale.x, NewObj.transform.localScale.y, length);
-			NewObj.transform.position = new Vector3((transform.position.x + go_next_fence_post.transform.position.x)/2, NewObj.transform.position.y, NewObj.transform.position.z);
-			NewObj.transform.position = new Vector3(NewObj.transform.position.x, (transform.position.y + go_next_fence_post.transform.position.y)/2, NewObj.transform.position.z);
-			NewObj.transform.position = new Vector3(NewObj.transform.position.x, NewObj.transform.position.y, (transform.position.z + go_next_fence_post.transform.position.z)/2);
+			wallPiece.transform.localScale = new Vector3(wallPiece.transform.localScale.x, Mathf.Abs(top-bottom), wallPiece.transform.localScale.z);
+			wallPiece.transform.localScale = new Vector3(wallPiece.transform.localScale.x, wallPiece.transform.localScale.y, length);
+			wallPiece.transform.position = new Vector3((transform.position.x + go_next_fence_post.transform.position.x)/2, wallPiece.transform.position.y, wallPiece.transform.position.z);
+			wallPiece.transform.position = new Vector3(wallPiece.transform.position.x, (transform.position.y + go_next_fence_post.transform.position.y)/2, wallPiece.transform.position.z);
+			wallPiece.transform.position = new Vector3(wallPiece.transform.position.x, wallPiece.transform.position.y, (transform.position.z + go_next_fence_post.transform.position.z)/2);
 			
 			
-			Destroy(NewObj.gameObject.GetComponent(typeof(MeshRenderer)));
+			Destroy(wallPiece.gameObject.GetComponent(typeof(MeshRenderer)));
 			
-			NewObj.layer =  LayerMask.NameToLayer ("PlayerBarrier"); 
+			wallPiece.layer =  LayerMask.NameToLayer ("PlayerBarrier"); 
 			gameObject.layer = LayerMask.NameToLayer ("PlayerBarrier");
 			
 			//Adjust scale of Colliders to stop players slipping through

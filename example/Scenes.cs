@@ -246,7 +246,7 @@ public static class Scenes
         flash.AddComponent<Light>().intensity = 2;
         FadeLight fade = flash.AddComponent<FadeLight>();
         fade.delay = 1; fade.fadeTime = 4;
-        Obj("FlickerLight", null, 5, 4, 5).AddComponent<Light>().gameObject.AddComponent<NewBehaviourScript>();
+        Obj("FlickerLight", null, 5, 4, 5).AddComponent<Light>().gameObject.AddComponent<LightFlicker>();
         GameObject screen = Obj("Screen", null, 10, 2, 0);
         screen.AddComponent<MeshRenderer>().sharedMaterial = new Material("ScreenMaterial");
         screen.AddComponent<UVScroller>();

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 [System.Serializable]
-public class NewBehaviourScript : MonoBehaviour {
+public class LightFlicker : MonoBehaviour {
 	
 	public float minFlickerSpeed = 0.01f;
 	public float maxFlickerSpeed = 0.1f;

@@ -70,7 +70,7 @@ public class InfoGui : MonoBehaviour
         // Window id 6 must differ from any other GUI.Window id drawn in the same frame.
         if (this.displayInfoWindow && !this.accepted && UnityEngine.Time.timeScale > 0 && UnityEngine.Camera.main && this.gameMode != gameModes.None)
         {
-            GUI.Window(6, new Rect(15, UnityEngine.Screen.height / 2 - 150, this.windowX, this.windowY), new GUI.WindowFunction(this._InfoGui_screenWindow), this.Name, new GUIStyle("Window"));
+            GUI.Window(6, new Rect(15, UnityEngine.Screen.height / 2 - 150, this.windowX, this.windowY), new GUI.WindowFunction(this.InfoWindow), this.Name, new GUIStyle("Window"));
         }
 
     }
@@ -108,7 +108,7 @@ public class InfoGui : MonoBehaviour
 
     }
 
-    public virtual void _InfoGui_screenWindow(int windowID)
+    public virtual void InfoWindow(int windowID)
     {
         GUI.skin = this.Skin;
         GUI.Label(new Rect(5, 30, 190, 240), this.currentWord, new GUIStyle("LabelArial"));

@@ -78,6 +78,4 @@ public class AIAnimation : MonoBehaviour{
 			animation.CrossFade (animationWalk);
 		}
 	}
-	
-	public virtual void Main (){}
 }

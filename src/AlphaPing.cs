@@ -10,5 +10,4 @@ public class AlphaPing : MonoBehaviour
     {
         ((GUITexture)GetComponent(typeof(GUITexture))).color = Color.Lerp(color, color2, Mathf.PingPong(Time.time, 1.2f));
     }
-    public virtual void Main() { }
 }

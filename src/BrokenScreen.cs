@@ -32,6 +32,4 @@ public class BrokenScreen : MonoBehaviour
             brokenMaterial.mainTextureOffset = new Vector2(x, y);
         }
     }
-
-    public virtual void Main() { }
 }

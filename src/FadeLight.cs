@@ -16,10 +16,6 @@ public class FadeLight : MonoBehaviour
     private float intensity = 0f;
     private Color color = default(Color);
 
-    public FadeLight()
-    {
-    }
-
     public virtual void Start()
     {
         if (this.light == null)

@@ -9,10 +9,6 @@ public class HUD : MonoBehaviour
     public Texture2D TopLeft;
     public Texture2D TopRight;
 
-    public HUD()
-    {
-    }
-
     /// <summary>
     /// Corner art is drawn at fixed pixel sizes anchored to the screen edges. It is hidden while
     /// paused or when there is no main camera.

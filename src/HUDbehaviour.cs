@@ -12,10 +12,6 @@ public class HUDbehaviour : MonoBehaviour
 {
     public GUItype guiType;
 
-    public HUDbehaviour()
-    {
-    }
-
     public virtual void Start()
     {
         ((GUITexture) this.GetComponent(typeof(GUITexture))).enabled = true;

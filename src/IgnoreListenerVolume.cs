@@ -9,9 +9,4 @@ public class IgnoreListenerVolume : MonoBehaviour
 		// The listener volume no longer scales this source.
 		GetComponent<AudioSource>().ignoreListenerVolume = true;
 	}
-	public virtual void Main()
-	{
-		
-	}
-
 }

@@ -9,10 +9,6 @@ using UnityScript.Lang;
 [Serializable]
 public class InputSetup : MonoBehaviour
 {
-    public InputSetup()
-    {
-    }
-
     public virtual void Start()
     {
         cInput.SetKey("Pause", "Escape", "Joystick1Button9");

@@ -28,9 +28,4 @@ public class LoadLevel : MonoBehaviour
 	{
 		Application.LoadLevel(level);
 	}
-	public void Main()
-	{
-		
-	}
-
 }

@@ -7,10 +7,6 @@ public class Loading : MonoBehaviour
 {
     public GameObject MenuAudio;
 
-    public Loading()
-    {
-    }
-
     /// <summary>
     /// Shows the Loading scene for four seconds, then loads levelName and removes this object.
     /// </summary>

@@ -7,10 +7,6 @@ public class LoadingPage : MonoBehaviour
     public GameObject[] weaponArray;
     public Transform weaponSpawn;
 
-    public LoadingPage()
-    {
-    }
-
     public virtual void Start()
     {
         // Integer Random.Range excludes the upper bound, so any index it picks is valid.

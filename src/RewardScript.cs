@@ -65,6 +65,4 @@ public class RewardScript : MonoBehaviour{
 		   }
       }
 	}
-	
-	public virtual void Main (){}
 }

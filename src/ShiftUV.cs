@@ -6,10 +6,6 @@ public class ShiftUV : MonoBehaviour
 {
     public Vector2 offsetVector;
 
-    public ShiftUV()
-    {
-    }
-
     /// <summary>
     /// Reapplies offsetVector every frame, so changes to it show at once.
     /// </summary>

@@ -38,8 +38,8 @@ public class AiDasher : MonoBehaviour
  public virtual void Start ()
  {
 	randomScale = Random.Range(0.85f, 1.0f);
-	Target =  GameObject.FindWithTag ("Player") as GameObject;
-	Player = GameObject.FindWithTag ("Player") as GameObject;
+	Target =  GameObject.FindWithTag ("Player");
+	Player = GameObject.FindWithTag ("Player");
 	playerInventory = Player.GetComponent("InventorySystem") as InventorySystem;
 	playerAchievementStats = Player.GetComponent("AchievementStats")as AchievementStats;
 	if(damageShieldParticle){	
@@ -151,12 +151,12 @@ public class AiDasher : MonoBehaviour
 						Quaternion newRotation = Quaternion.FromToRotation (Vector3.up, hit.normal);
 						// The offset along the surface normal lifts the decal just clear of the
 						// surface so it does not flicker against it.
-						GameObject orbit = ObjectPoolManager.CreatePooled(bloodSplatter, hit.point+hit.normal*0.03f, newRotation) as GameObject;
+						GameObject splat = ObjectPoolManager.CreatePooled(bloodSplatter, hit.point+hit.normal*0.03f, newRotation) as GameObject;
 						int randomrotation = Random.Range(0, 360);
-						Vector3 angles = orbit.transform.eulerAngles;
+						Vector3 angles = splat.transform.eulerAngles;
  						angles.y = randomrotation;
-						orbit.transform.eulerAngles = angles;
-						orbit.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
+						splat.transform.eulerAngles = angles;
+						splat.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
 					}
 				}
 			}
@@ -200,12 +200,12 @@ public class AiDasher : MonoBehaviour
 			float randomSize = Random.Range(0.7f, 1.4f);
 			if(!hit.collider.transform.CompareTag("Player") && !hit.collider.transform.CompareTag("Enemy") && !hit.collider.transform.CompareTag("HeadShot")) {
 				Quaternion newRotation = Quaternion.FromToRotation (Vector3.up, hit.normal);
-				GameObject orbit = ObjectPoolManager.CreatePooled(bloodSplatter, hit.point+hit.normal*0.05f, newRotation) as GameObject;
+				GameObject splat = ObjectPoolManager.CreatePooled(bloodSplatter, hit.point+hit.normal*0.05f, newRotation) as GameObject;
 				int randomrotation = Random.Range(0, 360);
-				Vector3 angles = orbit.transform.eulerAngles;
+				Vector3 angles = splat.transform.eulerAngles;
 				angles.y = randomrotation;
-				orbit.transform.eulerAngles = angles;
-				orbit.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
+				splat.transform.eulerAngles = angles;
+				splat.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
 			}
 
 		}
@@ -226,10 +226,10 @@ public class AiDasher : MonoBehaviour
 				// Checks the scene for the head object by name, then looks it up under the corpse;
 				// the corpse lookup is assumed to succeed.
 				if(GameObject.Find(headLocation)){
-					Transform obj = deadReplacementVersion.transform.Find(headLocation);
-					Vector3 dir = obj.transform.position - Player.transform.position;
+					Transform head = deadReplacementVersion.transform.Find(headLocation);
+					Vector3 dir = head.transform.position - Player.transform.position;
 					if(headshotted){
-						obj.rigidbody.AddForceAtPosition(dir * Random.Range(headShotForce, headShotForce*2), transform.position);
+						head.rigidbody.AddForceAtPosition(dir * Random.Range(headShotForce, headShotForce*2), transform.position);
 					}
 				}
 			}

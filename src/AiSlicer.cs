@@ -45,8 +45,8 @@ public class AiSlicer : MonoBehaviour
  public virtual void Start ()
  {
 	randomScale = Random.Range(0.85f, 1.0f);
-	Target =  GameObject.FindWithTag ("Player") as GameObject;
-	Player = GameObject.FindWithTag ("Player") as GameObject;
+	Target =  GameObject.FindWithTag ("Player");
+	Player = GameObject.FindWithTag ("Player");
 	// Each enemy picks its own attack cooldown once, between 1x and 1.5x the inspector value.
 	attackRate = Random.Range(attackRate, attackRate*1.5f);
 	// Random.Range with ints returns 0 to 99, so with sprintChance 2.5 about 3 in 100 enemies
@@ -198,12 +198,12 @@ public class AiSlicer : MonoBehaviour
 					float randomSize = Random.Range(0.7f, 1.4f);
 					if(!hit.collider.transform.CompareTag("Player") && !hit.collider.transform.CompareTag("Enemy") && !hit.collider.transform.CompareTag("HeadShot")) {
 						Quaternion newRotation = Quaternion.FromToRotation (Vector3.up, hit.normal);
-						GameObject orbit = ObjectPoolManager.CreatePooled(bloodSplatter, hit.point+hit.normal*0.03f, newRotation) as GameObject;
+						GameObject splat = ObjectPoolManager.CreatePooled(bloodSplatter, hit.point+hit.normal*0.03f, newRotation) as GameObject;
 						int randomrotation = Random.Range(0, 360);
-						Vector3 angles = orbit.transform.eulerAngles;
+						Vector3 angles = splat.transform.eulerAngles;
  						angles.y = randomrotation;
-						orbit.transform.eulerAngles = angles;
-						orbit.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
+						splat.transform.eulerAngles = angles;
+						splat.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
 					}
 				}
 			}
@@ -244,8 +244,8 @@ public class AiSlicer : MonoBehaviour
  public virtual void Detonate (string killer)
  {
 
-	// Rolled before branching; with values 0 to 99, change < 1 gives a 1% prize chance.
-	int change = Random.Range(0, 100);
+	// Rolled before branching; with values 0 to 99, chance < 1 gives a 1% prize chance.
+	int chance = Random.Range(0, 100);
 	RaycastHit hit;		
 	int mask = 17;
 	
@@ -254,12 +254,12 @@ public class AiSlicer : MonoBehaviour
 			float randomSize = Random.Range(0.7f, 1.4f);
 			if(!hit.collider.transform.CompareTag("Player") && !hit.collider.transform.CompareTag("Enemy") && !hit.collider.transform.CompareTag("HeadShot")) {
 				Quaternion newRotation = Quaternion.FromToRotation (Vector3.up, hit.normal);
-				GameObject orbit = ObjectPoolManager.CreatePooled(bloodSplatter, hit.point+hit.normal*0.05f, newRotation) as GameObject;
+				GameObject splat = ObjectPoolManager.CreatePooled(bloodSplatter, hit.point+hit.normal*0.05f, newRotation) as GameObject;
 				int randomrotation = Random.Range(0, 360);
-				Vector3 angles = orbit.transform.eulerAngles;
+				Vector3 angles = splat.transform.eulerAngles;
 				angles.y = randomrotation;
-				orbit.transform.eulerAngles = angles;
-				orbit.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
+				splat.transform.eulerAngles = angles;
+				splat.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
 			}
 
 		}
@@ -273,7 +273,7 @@ public class AiSlicer : MonoBehaviour
 		(Player.GetComponent("AchievementStats") as AchievementStats).Experiance += xpReward;
 		(Player.GetComponent("AchievementStats") as AchievementStats).addKill("Player");
 
-		if(specialPrize && change < 1){
+		if(specialPrize && chance < 1){
 			GameObject orb = ObjectPoolManager.CreatePooled(specialPrize, transform.position, transform.rotation) as GameObject;		
 			CopyTransformsRecurse(this.transform, orb.transform);
 		}
@@ -286,17 +286,17 @@ public class AiSlicer : MonoBehaviour
 		// Destroy is deferred to the end of the frame, so the code below still reads this
 		// transform to place the sound and the corpse.
 		Destroy (this.gameObject);
-	Transform obj = null;
+	Transform head = null;
 	if(dieSound) AudioSource.PlayClipAtPoint (dieSound, transform.position);
 	if(deadReplacement){
 		GameObject replaceThis = ObjectPoolManager.CreatePooled(deadReplacement, transform.position, transform.rotation) as GameObject;
 		replaceThis.transform.localScale = new Vector3(randomScale, randomScale, randomScale);
 		// Head force applies only to player kills where the corpse actually has the named child.
 		if(!string.IsNullOrEmpty(headLocation) && killer == "Player" && replaceThis.transform.Find(headLocation)){		
-			obj = replaceThis.transform.Find(headLocation);
-			Vector3 dir = obj.transform.position - Player.transform.position;
+			head = replaceThis.transform.Find(headLocation);
+			Vector3 dir = head.transform.position - Player.transform.position;
 			if(headshotted){
-				obj.rigidbody.AddForceAtPosition(dir * Random.Range(headShotForce, headShotForce*2), transform.position);
+				head.rigidbody.AddForceAtPosition(dir * Random.Range(headShotForce, headShotForce*2), transform.position);
 			}
 		}
 		// Copies the pose after scaling, so the corpse matches the live rig's bone positions and

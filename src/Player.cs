@@ -75,7 +75,7 @@ public class Player : UnityEngine.MonoBehaviour {
     // How many times the player can jump per button press.
     public int antiBunnyHopFactor = 1;
     public UnityEngine.AudioClip fallDamage;
-    private UnityEngine.Vector3 moveDirection = new UnityEngine.Vector3(0, 0, 0);
+    private UnityEngine.Vector3 moveDirection = UnityEngine.Vector3.zero;
     internal bool grounded;
     private UnityEngine.CharacterController controller;
     private UnityEngine.Transform myTransform;
@@ -260,7 +260,7 @@ public class Player : UnityEngine.MonoBehaviour {
         // platform left this frame is no longer carried on the next one.
         activePlatform = null;
         if (dead) {
-            moveDirection = new UnityEngine.Vector3(0, 0, 0);
+            moveDirection = UnityEngine.Vector3.zero;
             moveDirection.y -= gravity * UnityEngine.Time.deltaTime * speed;
         }
 

@@ -113,7 +113,7 @@ public class BobbingCamera : MonoBehaviour
 		}
 		else
 		{
-			var translateFinal = midpoint;;
+			var translateFinal = midpoint;
 			transform.localPosition = new Vector3(transform.localPosition.x, translateFinal, transform.localPosition.z);
 		}
 

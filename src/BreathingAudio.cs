@@ -12,9 +12,7 @@ public class BreathingAudio : MonoBehaviour
 	{GetComponent<AudioSource>().volume = audio1Volume;}
 	public virtual void Update()
 	{
-		// Sprinting is converted rather than read as a bool, so any value Convert accepts drives
-		// the fade.
-		sprinting           = System.Convert.ToBoolean(player.GetComponent<Player>().Sprinting);
+		sprinting           = player.GetComponent<Player>().Sprinting;
 		if (sprinting) 		{fadeIn();}
 		else               	{fadeOut();}
 	}

@@ -90,16 +90,16 @@ public class PlayerWeapons : MonoBehaviour
 		yield return new WaitForSeconds(0.1f);
 		audio.PlayOneShot(switchSound, 0.25f);
 		
-		GameObject _gunEquipped = null;
+		GameObject weaponChild = null;
 		if(gunEquipped && gunEquipped.GetComponent<Guns>())
 		{
-			_gunEquipped = gunEquipped.GetComponent<Guns>().weaponChild;
+			weaponChild = gunEquipped.GetComponent<Guns>().weaponChild;
 			animName = gunEquipped.GetComponent<Guns>().animName;
 			// Starting at the clip's end with negative speed plays the equip animation in reverse
 			// as an unequip.
-			_gunEquipped.animation[animName + "Equip"].time = _gunEquipped.animation[animName + "Equip"].length;
-			_gunEquipped.animation[animName + "Equip"].speed = -0.5f;
-			_gunEquipped.animation.CrossFade(animName + "Equip", 0.1f);
+			weaponChild.animation[animName + "Equip"].time = weaponChild.animation[animName + "Equip"].length;
+			weaponChild.animation[animName + "Equip"].speed = -0.5f;
+			weaponChild.animation.CrossFade(animName + "Equip", 0.1f);
 		}
 		
 		yield return new WaitForSeconds(0.2f);
@@ -122,14 +122,14 @@ public class PlayerWeapons : MonoBehaviour
 
 		if(gunEquipped && gunEquipped.GetComponent<Guns>())
 		{
-			_gunEquipped = gunEquipped.GetComponent<Guns>().weaponChild;
+			weaponChild = gunEquipped.GetComponent<Guns>().weaponChild;
 			// Clears reload state so a reload interrupted by switching away cannot block grenade
 			// throws later.
 			gunEquipped.GetComponent<Guns>().isReloading = false;
 			animName = gunEquipped.GetComponent<Guns>().animName;
-			_gunEquipped.animation[animName + "Equip"].time = 0.0f;
-			_gunEquipped.animation[animName + "Equip"].speed = 0.5f;
-			_gunEquipped.animation.CrossFade(animName + "Equip", 0.1f);
+			weaponChild.animation[animName + "Equip"].time = 0.0f;
+			weaponChild.animation[animName + "Equip"].speed = 0.5f;
+			weaponChild.animation.CrossFade(animName + "Equip", 0.1f);
 		}
 		yield return new WaitForSeconds(0.2f);
 		allowShootPrivate = true;
